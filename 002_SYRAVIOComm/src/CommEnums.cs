@@ -21,6 +21,7 @@ namespace SYRAVIO.Comm
 
     public enum DataFilter
     {
+        DATAFILTER_NULL = 0,
         FLAG_DATA_FILTER_RX_STRIP_NULL = 16777216,
         FLAG_DATA_FILTER_TX_STRIP_NULL = 33554432,
         FLAG_DATA_FILTER_TX_ADD_NULL = 67108864,
@@ -152,7 +153,8 @@ namespace SYRAVIO.Comm
     {
         SCOMM_PORT_UNAVAILABLE = 0,
         SCOMM_PORT_AVAILABLE_READY = 1,
-        SCOMM_PORT_AVAILABLE_BUSY = 2
+        SCOMM_PORT_AVAILABLE_BUSY = 2,
+        SCOMM_PORT_AVAILABLE = 3
     }
 
     [Flags]

@@ -73,7 +73,7 @@ namespace SYRAVIO.Comm
             lock (csOnPlug)
             {
                 // The Com argument is ignored; plug events always use the fixed port 255.
-                m_CommId = SuperCom.S3BOARD_COMER_255;
+                m_CommId = SuperCom.COM_255;
 
                 if (stm_wndHandle == IntPtr.Zero)
                     stm_wndHandle = hWindowHandle;

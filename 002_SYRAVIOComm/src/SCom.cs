@@ -1566,7 +1566,7 @@ namespace SYRAVIO.Comm
               m_OwnPlugGuard = true; // 要監控
               if (m_events != null)
               {
-                SuperCom.PPLUGINFOPROC pProc = new SuperCom.PPLUGINFOPROC(m_events.m_eventOnPlug.UserEventProc);
+                SuperCom.PPLUGINFOPROC pProc = (SuperCom.PPLUGINFOPROC)System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(m_events.m_eventOnPlug.UserEventProc, typeof(SuperCom.PPLUGINFOPROC));
                 if (1 == SuperCom.RS_ReportPlug(1, m_events.m_eventOnPlug.UserEventProc))
                   m_PlugGuard = true; // Specify the ROOT CommID only to guard.
                 m_OwnPlugGuard = m_PlugGuard;
@@ -3444,7 +3444,7 @@ namespace SYRAVIO.Comm
         else
           m_FileSize = e.FileData.FileSize;
 
-        switch(e.Action)
+        switch((OnFileEventAction)e.Action)
           {
           case OnFileEventAction.SCOMM_FILE_SENDING:
             m_Duration.Start = SuperCom.ComGetSysTime();

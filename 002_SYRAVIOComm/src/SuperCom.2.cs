@@ -696,7 +696,7 @@ namespace SYRAVIO.Comm
         // -----------------------------------------------------------------
         public static bool IsZMODEM(int p)
         {
-            if ((p == (int)SComLib.eSngProtocol.Zmodem8) || (p == (int)SComLib.eSngProtocol.Zmodem32))
+            if ((p == PROTOCOL_ZMODEM) || (p == PROTOCOL_ZMODEM_SAFE))
                 return true;
             else
                 return false;
@@ -707,7 +707,7 @@ namespace SYRAVIO.Comm
         {
             // Relies on the protocol enum listing the extended XMODEM/YMODEM variants in one
             // contiguous range.
-            if ((p >= (int)SComLib.eSngProtocol.Xmodem8out) && (p <= (int)SComLib.eSngProtocol.Ymodem1K_G))
+            if ((p >= EXMODEM_START) && (p <= EXMODEM_END))
                 return true;
             else
                 return false;

@@ -1232,8 +1232,6 @@ namespace SYRAVIO.Comm
         //----------------------
         // Import-Functions
         //----------------------
-		[DllImport("kernel32.dll", EntryPoint = "GetShortPathName", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
-		public extern static int GetShortPathName( string lpszLongPath, StringBuilder lpszShortPath, int cchBuffer); 
 
         // Port-Settings
 		[DllImport(sDLLName, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)] 
