@@ -1,4 +1,4 @@
-using ClassLibrarySuperCom;
+using SYRAVIO.Comm;
 using Renci.SshNet;
 using Renci.SshNet.Common;
 using Renci.SshNet.Sftp;

@@ -1,4 +1,4 @@
-using ClassLibrarySuperCom;
+using SYRAVIO.Comm;
 using System;
 using System.IO;
 using System.IO.Compression;
