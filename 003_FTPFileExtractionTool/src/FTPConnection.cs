@@ -355,7 +355,7 @@ namespace FTP_FileExtractionTool
                 if (zipFiles.Length == 1 && extension == "HDR")
                 {
                     File.Delete(zipFiles[0]);
-                    string fileDelete = zipFiles[0].Substring(zipFiles[0].LastIndexOf('\\') + 1);
+                    string fileDelete = Path.GetFileName(zipFiles[0]);
                     MaintainLog.AddToLog("Deleting single HDR file: " + fileDelete, activityLog);
                 }
                 else
@@ -367,7 +367,7 @@ namespace FTP_FileExtractionTool
                         int doRename;
                         foreach (string fullPath in zipFiles)
                         {
-                            string fileName = fullPath.Substring(fullPath.LastIndexOf('\\') + 1);
+                            string fileName = Path.GetFileName(fullPath);
                             string extensionComp = fileName.Substring(fileName.LastIndexOf('.') + 1);
                             int extensionLocation = fileName.LastIndexOf('.');
                             string filenameNoExtension = fileName.Substring(0, extensionLocation);
@@ -396,7 +396,7 @@ namespace FTP_FileExtractionTool
                         foreach (string fullPath in zipFiles)
                         {
                             int doRename;
-                            string fileName = fullPath.Substring(fullPath.LastIndexOf('\\') + 1);
+                            string fileName = Path.GetFileName(fullPath);
                             string extensionComp = fullPath.Substring(fullPath.LastIndexOf('.') + 1);
                             extensionComp = extensionComp.ToUpper();
                             if (extensionComp == "CFG")
@@ -842,6 +842,7 @@ namespace FTP_FileExtractionTool
             if (lineElements[10].Trim() != "*")
             {
                 extensionlist = lineElements[10].Trim().Split('|');
+                isStar = 0;
             }
             else
             {
@@ -982,6 +983,7 @@ namespace FTP_FileExtractionTool
                             if (fileList_Index == 0 && (directoryListing.Count == 0 || customParse == 1))
                             {
                                 CustomParser(conn, fileList_Index, out fileList, out fileTimeList);
+                                segment = 1;
                             }
                             foreach (string filenameAndPath in fileList)
                             {

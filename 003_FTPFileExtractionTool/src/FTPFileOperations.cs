@@ -168,8 +168,8 @@ namespace FTP_FileExtractionTool
 				downloaded = 1;
 			else
 			{
-				// Only the file name after the last backslash goes to the log.
-				downloadPath = downloadPath.Substring(downloadPath.LastIndexOf('\\') + 1);
+				// Only the file name goes to the log.
+				downloadPath = Path.GetFileName(downloadPath);
 				MaintainLog.AddToLog("Failed to download: " + downloadPath, activityLog);
 			}
 			
