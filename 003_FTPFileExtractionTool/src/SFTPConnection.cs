@@ -432,11 +432,11 @@ namespace FTP_FileExtractionTool
                 {
                     foreach (string addFile in extractedFiles)
                     {
-                        string fileItemZIP = addFile.Substring(addFile.LastIndexOf('\\') + 1);
+                        string fileItemZIP = Path.GetFileName(addFile);
                         extension = fileItemZIP.Substring(fileItemZIP.LastIndexOf('.') + 1);
 
-                        int lastDot = file.LastIndexOf('.');
-                        filenameNoExtension = file.Substring(0, lastDot);
+                        int lastDot = fileItemZIP.LastIndexOf('.');
+                        filenameNoExtension = fileItemZIP.Substring(0, lastDot);
 
                         if (CommonFileOperations.DetermineRename(addFile, renameOption) == 1)
                         {
@@ -468,7 +468,7 @@ namespace FTP_FileExtractionTool
 
                     foreach (string addFile in extractedFiles)
                     {
-                        string fileItemZIP = addFile.Substring(addFile.LastIndexOf('\\') + 1);
+                        string fileItemZIP = Path.GetFileName(addFile);
                         extension = addFile.Substring(addFile.LastIndexOf('.') + 1);
 
                         //exception for comtrade renaming
@@ -645,7 +645,7 @@ namespace FTP_FileExtractionTool
         /// <param name="files"></param>
         private void ListDirectory(SftpClient client, string dirName, ref List<SftpFile> files)
         {
-            files.AddRange(client.ListDirectory(dirName));
+            files.AddRange(System.Linq.Enumerable.Where(client.ListDirectory(dirName), item => !item.IsDirectory));
         }
 
         /// <summary>
@@ -744,7 +744,7 @@ namespace FTP_FileExtractionTool
             long timeLimit = 0;
             bool countError = false;
 
-            ConnectionInfo ConnNew = new ConnectionInfo(IPaddress, username, new PasswordAuthenticationMethod(username, password));
+            ConnectionInfo ConnNew = new ConnectionInfo(IPaddress, int.Parse(portNumber), username, new PasswordAuthenticationMethod(username, password));
 
             try
             {
@@ -959,7 +959,6 @@ namespace FTP_FileExtractionTool
                     }
                 }
 
-                else
                 {
                     if (counterSetter)
                     {
