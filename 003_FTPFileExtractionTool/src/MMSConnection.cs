@@ -92,7 +92,7 @@ namespace FTP_FileExtractionTool
                             cfgFileTime = CommonFileOperations.CFFReader(cfgFileName);
                             cfgFileTime = CommonFileOperations.FormatCFGTime(cfgFileTime);
                             string shortFilename;
-                            shortFilename = cfgFileName.Substring(cfgFileName.LastIndexOf("\\") + 1);
+                            shortFilename = Path.GetFileName(cfgFileName);
                             MaintainLog.AddToLog("Decompressing: " + shortFilename, activityLog);
                             int pos = shortFilename.LastIndexOf('.');
                             // Throws if the extracted name has no dot, because LastIndexOf returns
@@ -118,7 +118,7 @@ namespace FTP_FileExtractionTool
                             filetime = CommonFileOperations.CFGReader(extractedfilename);
                             filetime = CommonFileOperations.FormatCFGTime(filetime);
                             string shortFilename;
-                            shortFilename = extractedfilename.Substring(extractedfilename.LastIndexOf("\\") + 1);
+                            shortFilename = Path.GetFileName(extractedfilename);
                             MaintainLog.AddToLog("Decompressing: " + shortFilename, activityLog);
                             int pos = shortFilename.LastIndexOf('.');
                             string shortFilenameNoExtension = shortFilename.Substring(0, pos);
@@ -138,7 +138,7 @@ namespace FTP_FileExtractionTool
                         //If the filename isn't one of the COMTRADE extensions, extract that file too.
                         if (subfilenameExtension != "CFG" && subfilenameExtension != "CFF" && filetime.Length > 0) {
                             string shortFilename;
-                            shortFilename = extractedfilename.Substring(extractedfilename.LastIndexOf("\\") + 1);
+                            shortFilename = Path.GetFileName(extractedfilename);
                             MaintainLog.AddToLog("Decompressing: " + shortFilename, activityLog);
                             int pos = shortFilename.LastIndexOf('.');
                             string shortFilenameNoExtension = shortFilename.Substring(0, pos);
@@ -486,10 +486,8 @@ namespace FTP_FileExtractionTool
                                     activityLogMessageString = "Adding " + filename + " to potential download list";
                                     MaintainLog.AddToLog(activityLogMessageString, activityLog);
                                     potentialDownloadList.Add(filename);
-                                    // fileDateTimeArray is indexed in listing order, but the list
-                                    // is sorted before download and y follows the sorted order, so
-                                    // a time is only matched to its file when sorting leaves the
-                                    // order unchanged.
+                                    // fileDateTimeArray is indexed in listing order and is sorted
+                                    // together with the list before download.
                                     fileDateTimeArray[x] = filetime;
                                     x++;
                                 }
@@ -518,7 +516,9 @@ namespace FTP_FileExtractionTool
 
 
                             //Sort the potential download list alphabetically
-                            potentialDownloadList.Sort();
+                            string[] sortedNames = potentialDownloadList.ToArray();
+                            Array.Sort(sortedNames, fileDateTimeArray, 0, x);
+                            potentialDownloadList = new List<string>(sortedNames);
                             //We should check if the directory even exists first, if MIVORIA doesn't have
                             //permission, no error will be thrown from the above code, because list was previously 
                             //cached to memory.
@@ -792,9 +792,7 @@ namespace FTP_FileExtractionTool
                     y = 0;
                     directoryCount = 0;
                     potentialDownloadList.Clear();
-                    // The condition is false from the start, so this loop never runs and the old
-                    // values stay in the array.
-                    for (int z = 0; z > 1000; z++)
+                    for (int z = 0; z < 1000; z++)
                         fileDateTimeArray[z] = "";
                 }
 
