@@ -154,26 +154,13 @@ namespace DradeLin
             }
             else
             {
-                // Selected rows are turned into their ToString text first, then into row indexes
-                // in the next loop.
-                string[] separtedStrings = new string [selectedRows.Count];
+                // Each selected row's grid index; its ToString text ("DataGridViewRow { Index=3 }"
+                // on Windows) is not the same under Mono.
+                int[] numSelected = new int[selectedRows.Count];
                 for (int i = 0; i < selectedRows.Count; i++)
                 {
-                    separtedStrings[i] = selectedRows[i].ToString();
+                    numSelected[i] = selectedRows[i].Index;
                 }
-
-                int[] numSelected = new int[separtedStrings.Length];
-                for (int i = 0; i < separtedStrings.Length; i++)
-                {
-                    // DataGridViewRow.ToString() gives text such as "DataGridViewRow { Index=3 }".
-                    // The text after the last '=' is "3 }", and cutting at the first space leaves
-                    // "3". If the text does not parse, TryParse leaves 0 in the slot.
-                    var numCheck = separtedStrings[i].Substring(separtedStrings[i].LastIndexOf('=') + 1);
-                    var index1 = numCheck.IndexOf(' ');
-                    // The result is used as a grid row index, so it is compared against j below
-                    // rather than used to read the selected row directly.
-                    int.TryParse(numCheck.Substring(0, index1), out numSelected[i]);
-                }               
 
                 for (int i = 0; i < numSelected.Length; i++)
                 {

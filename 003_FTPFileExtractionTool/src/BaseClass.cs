@@ -23,6 +23,7 @@ namespace FTP_FileExtractionTool
         }
 
         public static Headers myHeaders = new Headers();
+        public const string NotActivated = "This copy is not activated for this machine: no device will be polled.";
 
         public static int Main(string[] args)
         {
@@ -44,7 +45,7 @@ namespace FTP_FileExtractionTool
             string code = ReadHeaders(File.ReadAllLines(taskFile)).TryGetValue("ActivationCode", out string value) ? value : "";
             if (!int.TryParse(code, out int userCode) || userCode != security.getActivationCode(security.GetMacAddressWrapper()))
             {
-                Console.WriteLine("This copy is not activated for this machine: no device will be polled.");
+                Console.WriteLine(NotActivated);
                 return 1;
             }
             RunTask(taskFile, remoteFlag);
