@@ -7,13 +7,21 @@ namespace DradeLin
     static class Program
     {
         /// <summary>
+        /// The window's own log, in the working folder.
+        /// </summary>
+        internal static string WindowLog
+        {
+            get { return Directory.GetCurrentDirectory() + "\\WindowLog.txt"; }
+        }
+
+        /// <summary>
         /// DradeLin.exe [TASKFILE]: the main window, with the task file's rows when one is given.
         /// </summary>
         [STAThread]
         static void Main(string[] args)
         {
             Application.EnableVisualStyles();
-            MaintainLogs.CreateLog(Directory.GetCurrentDirectory() + "\\WindowLog.txt");
+            MaintainLogs.CreateLog(WindowLog);
             Application.Run(new MainForm(args.Length > 0 ? args[0] : null));
         }
     }

@@ -54,7 +54,7 @@ namespace DradeLin
             dataGridView1.Rows.Clear();
             foreach (string line in lines.Where(l => l.Contains(',')))
                 dataGridView1.Rows.Add(line.Split(',').Cast<object>().ToArray());
-            MaintainLogs.AddToLog("Opened " + taskFile, Directory.GetCurrentDirectory() + "\\WindowLog.txt");
+            MaintainLogs.AddToLog("Opened " + taskFile, Program.WindowLog);
         }
 
         public void SaveTaskFile(string path)
@@ -62,7 +62,7 @@ namespace DradeLin
             var rows = dataGridView1.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
                 .Select(r => string.Join(",", r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value))));
             File.WriteAllLines(path, headers.Concat(rows));
-            MaintainLogs.AddToLog("Saved " + path, Directory.GetCurrentDirectory() + "\\WindowLog.txt");
+            MaintainLogs.AddToLog("Saved " + path, Program.WindowLog);
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace DradeLin
                     lines.Add(BaseClass.NotActivated);
                 else if (GetProgress.CheckTaskSummary() == 1)
                     lines.AddRange(GetProgress.GetTaskSummary());
-                MaintainLogs.AddToLog("Run ended: " + lines.Last(), Directory.GetCurrentDirectory() + "\\WindowLog.txt");
+                MaintainLogs.AddToLog("Run ended: " + lines.Last(), Program.WindowLog);
             }
             Progress.Lines = lines.ToArray();
         }

@@ -32,7 +32,8 @@ namespace FTP_FileExtractionTool
         {
             if (isStar == 1)
                 return 1;
-            if (file.Contains('.') && extensionList.Any(e => e.Trim().ToUpper() == GetExtension(file).ToUpper()))
+            string extension = GetExtension(file).ToUpper();
+            if (file.Contains('.') && extensionList.Any(e => e.Trim().ToUpper() == extension))
                 return 1;
             MaintainLog.AddToLog(file + " does not have an extension that matches one of the extensions listed in the task file, this file will not be downloaded.", activityLog);
             return 0;
