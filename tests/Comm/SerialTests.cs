@@ -85,14 +85,25 @@ namespace Tests.Comm
             Assert.Throws<InvalidOperationException>(() => a.ReadByte());
         }
 
+        // Opens both ports, runs the body, and closes them again.
+        static void WithPorts(TSCom a, TSCom b, Action body)
+        {
+            a.PortOpen = true;
+            b.PortOpen = true;
+            try { body(); }
+            finally
+            {
+                a.PortOpen = false;
+                b.PortOpen = false;
+            }
+        }
+
         [Fact]
         public void TSCom_reads_and_writes_through_its_buffers_and_stream()
         {
             var a = new TSCom(6, IntPtr.Zero);
             var b = new TSCom(7, IntPtr.Zero);
-            a.PortOpen = true;
-            b.PortOpen = true;
-            try
+            WithPorts(a, b, () =>
             {
                 Assert.True(a.PortOpen && b.PortOpen);
                 a.OutputString = "RS\r";
@@ -105,12 +116,7 @@ namespace Tests.Comm
                 var got = new byte[data.Length];
                 Assert.Equal(data.Length, a.Stream.Read(got, 0, got.Length));
                 Assert.Equal(data, got);
-            }
-            finally
-            {
-                a.PortOpen = false;
-                b.PortOpen = false;
-            }
+            });
         }
 
         [Fact]
@@ -122,9 +128,7 @@ namespace Tests.Comm
             File.WriteAllBytes(src, content);
             var sender = new TSCom(6, IntPtr.Zero) { Protocol = Protocol.PROTOCOL_XMODEMCRC, FileName = src };
             var receiver = new TSCom(7, IntPtr.Zero) { Protocol = Protocol.PROTOCOL_XMODEMCRC, FileName = dst };
-            sender.PortOpen = true;
-            receiver.PortOpen = true;
-            try
+            WithPorts(sender, receiver, () =>
             {
                 receiver.FileReceive = true;
                 sender.FileTransmit = true;
@@ -137,22 +141,14 @@ namespace Tests.Comm
                 sender.Protocol = Protocol.PROTOCOL_ZMODEM;
                 sender.FileTransmit = true;
                 Assert.False(sender.FileTransmit);
-            }
-            finally
-            {
-                sender.PortOpen = false;
-                receiver.PortOpen = false;
-            }
+            });
         }
 
         [Fact]
         public void T9bit_sends_a_packet_to_the_other_end()
         {
-            var a = new TSCom(6, IntPtr.Zero);
             var b = new TSCom(7, IntPtr.Zero);
-            a.PortOpen = true;
-            b.PortOpen = true;
-            try
+            WithPorts(new TSCom(6, IntPtr.Zero), b, () =>
             {
                 var t9 = new T9BIT(6);
                 byte[] packet = { 0x31, 0x10, 0x20, 0x30 };
@@ -160,12 +156,7 @@ namespace Tests.Comm
                 Assert.True(t9.WaitTXBuffer() >= 0);
                 Until(() => b.InBufferCount >= 4);
                 Assert.Equal(packet, b.Input);
-            }
-            finally
-            {
-                a.PortOpen = false;
-                b.PortOpen = false;
-            }
+            });
         }
 
         [Fact]

@@ -1,16 +1,33 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using FTP_FileExtractionTool;
+using Xunit;
 
 namespace Tests.Engine
 {
     // COMTRADE records and folders for the engine's runs.
     static class Records
     {
+        public const string Ieee = "yyMMdd,HHmmss", Clns = "yyyyMMdd,HHmmss";
+        public static readonly string[] Record = { ".CFG", ".DAT", ".HDR", ".INF" };
+
+        // The names that files renamed with this time get: date,time, then the rest of the name.
+        public static IEnumerable<string> Renamed(DateTime time, string format, string rest, params string[] extensions)
+        {
+            return extensions.Select(e => time.ToString(format) + rest + e);
+        }
+
+        public static void AssertHolds(string dir, IEnumerable<string> names)
+        {
+            Assert.Equal(names.OrderBy(n => n), Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n));
+        }
+
         public static string Cfg(string trigger)
         {
             return "STATION1,RELAY1,1999\r\n2,1A,1D\r\n1,VA,A,,V,1.0,0.0,0,-32767,32767,1,1,P\r\n1,TRIP,,,0\r\n60\r\n1\r\n1000,10\r\n" +

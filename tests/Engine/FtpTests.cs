@@ -8,7 +8,6 @@ namespace Tests.Engine
     public class FtpTests
     {
         static readonly string Script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Servers", "ftp_server.py");
-        static string Name(DateTime t, string ieeeOrClns, string rest) { return t.ToString(ieeeOrClns == "IEEE" ? "yyMMdd,HHmmss" : "yyyyMMdd,HHmmss") + "," + rest; }
 
         [Fact]
         public void Ftp_and_ftps_lines_collect_new_records_renamed_into_their_output_folders()
@@ -33,14 +32,13 @@ namespace Tests.Engine
                     $"FTPS,127.0.0.1,{ftps.Port},-4,ST2,RELAY2,ACME,{out2},/COMTRADE,{since},CFG|DAT|HDR|INF|CFF|ZIP|TXT,CLNS,SAVE,user,secret,None\n" +
                     $"FTP,127.0.0.1,{Records.ClosedPort()},,,RELAY3,,,/COMTRADE,{since},*,IEEE,TRIG,user,secret,None\n");
 
-                string ieee = "-5,ST1,RELAY1,ACME", clns = "-4,ST2,RELAY2,ACME";
-                var expected1 = new[] { ".CFG", ".DAT", ".HDR", ".INF" }.Select(e => Name(rec, "IEEE", ieee) + e)
-                    .Concat(new[] { Name(cff, "IEEE", ieee) + ".CFF", Name(zip, "IEEE", ieee) + ".CFG", Name(zip, "IEEE", ieee) + ".DAT",
-                                    Name(newest, "IEEE", ieee) + ".TXT", Name(newest.AddMinutes(-1), "IEEE", ieee) + ".TLR" });
-                Assert.Equal(expected1.OrderBy(n => n), Directory.GetFiles(out1).Select(Path.GetFileName).OrderBy(n => n));
-                var expected2 = new[] { ".CFG", ".DAT", ".HDR", ".INF" }.Select(e => Name(rec, "CLNS", clns) + e)
-                    .Concat(new[] { Name(cff, "CLNS", clns) + ".CFF", Name(zip, "CLNS", clns) + ".CFG", Name(zip, "CLNS", clns) + ".DAT", Name(newest, "CLNS", clns) + ".TXT" });
-                Assert.Equal(expected2.OrderBy(n => n), Directory.GetFiles(out2).Select(Path.GetFileName).OrderBy(n => n));
+                string ieee = ",-5,ST1,RELAY1,ACME", clns = ",-4,ST2,RELAY2,ACME";
+                Records.AssertHolds(out1, Records.Renamed(rec, Records.Ieee, ieee, Records.Record)
+                    .Concat(Records.Renamed(cff, Records.Ieee, ieee, ".CFF")).Concat(Records.Renamed(zip, Records.Ieee, ieee, ".CFG", ".DAT"))
+                    .Concat(Records.Renamed(newest, Records.Ieee, ieee, ".TXT")).Concat(Records.Renamed(newest.AddMinutes(-1), Records.Ieee, ieee, ".TLR")));
+                Records.AssertHolds(out2, Records.Renamed(rec, Records.Clns, clns, Records.Record)
+                    .Concat(Records.Renamed(cff, Records.Clns, clns, ".CFF")).Concat(Records.Renamed(zip, Records.Clns, clns, ".CFG", ".DAT"))
+                    .Concat(Records.Renamed(newest, Records.Clns, clns, ".TXT")));
 
                 Assert.Equal(newest.ToString(), after[4].Split(',')[9]);
                 Assert.Equal(newest.ToString(), after[5].Split(',')[9]);

@@ -32,12 +32,11 @@ namespace Tests.Engine
                 $"MMS,127.0.0.1,102,,,RELAY2,,{out2},/COMTRADE,{since},CFG|DAT|HDR|INF|ZIP|TXT,CLNS,SAVE,,,Test\n" +
                 $"MMS,localhost,102,,,RELAY3,,{out2},/COMTRADE,{since},*,IEEE,TRIG,,,None\n");
 
-            foreach (var (dir, option, device) in new[] { (out1, "yyMMdd,HHmmss", "RELAY1"), (out2, "yyyyMMdd,HHmmss", "RELAY2") })
+            foreach (var (dir, format, device) in new[] { (out1, Records.Ieee, "RELAY1"), (out2, Records.Clns, "RELAY2") })
             {
                 string tail = ",-5,ST1," + device + ",ACME";
-                var expected = new[] { ".CFG", ".DAT", ".HDR", ".INF" }.Select(e => rec.ToString(option) + tail + e)
-                    .Concat(new[] { zip.ToString(option) + tail + ".CFG", zip.ToString(option) + tail + ".DAT", newest.ToString(option) + tail + ".TXT" });
-                Assert.Equal(expected.OrderBy(n => n), Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n));
+                Records.AssertHolds(dir, Records.Renamed(rec, format, tail, Records.Record)
+                    .Concat(Records.Renamed(zip, format, tail, ".CFG", ".DAT")).Concat(Records.Renamed(newest, format, tail, ".TXT")));
             }
             Assert.Equal(newest.ToString(), after[4].Split(',')[9]);
             Assert.Equal(newest.ToString(), after[5].Split(',')[9]);

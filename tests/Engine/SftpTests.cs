@@ -31,11 +31,9 @@ namespace Tests.Engine
                     $"SFTP,127.0.0.1,{sshd.Port},,,RELAY2,,,{srv},{since},*,IEEE,TRIG,enginesftp,wrong,None\n");
 
                 string tail = ",-5,ST1,RELAY1,ACME";
-                var expected = new[] { ".CFG", ".DAT", ".HDR", ".INF" }.Select(e => rec.ToString("yyMMdd,HHmmss") + tail + e)
-                    .Concat(new[] { ".CFG", ".DAT", ".HDR", ".INF" }.Select(e => sub3.ToString("yyMMdd,HHmmss") + tail + e))
-                    .Concat(new[] { cff.ToString("yyMMdd,HHmmss") + tail + ".CFF", zip.ToString("yyMMdd,HHmmss") + tail + ".CFG",
-                                    zip.ToString("yyMMdd,HHmmss") + tail + ".DAT", txt.ToString("yyMMdd,HHmmss") + tail + ".TXT" });
-                Assert.Equal(expected.OrderBy(n => n), Directory.GetFiles(outDir).Select(Path.GetFileName).OrderBy(n => n));
+                Records.AssertHolds(outDir, Records.Renamed(rec, Records.Ieee, tail, Records.Record)
+                    .Concat(Records.Renamed(sub3, Records.Ieee, tail, Records.Record)).Concat(Records.Renamed(cff, Records.Ieee, tail, ".CFF"))
+                    .Concat(Records.Renamed(zip, Records.Ieee, tail, ".CFG", ".DAT")).Concat(Records.Renamed(txt, Records.Ieee, tail, ".TXT")));
                 Assert.Equal(sub3.ToString(), after[4].Split(',')[9]);
                 Assert.Equal(since, after[5].Split(',')[9]);
                 Assert.Equal(new[] { "Running,RELAY1,15,12", "Complete,RELAY2,N/A,N/A" }, File.ReadAllLines(Path.Combine(work, "ProgressTracker.txt")));
