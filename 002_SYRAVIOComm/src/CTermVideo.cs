@@ -476,10 +476,16 @@ namespace SYRAVIO.Comm
             {
                 int X, Y;
 
-                // The cursor is saved and restored because ClrScr does not move it.
+                // Clears from the cursor to the end of the screen; the cursor is saved and
+                // restored because clearing the lines below moves it.
                 Y = WhereY;
                 X = WhereX;
-                ClrScr();
+                ClrEol();
+                for (int i = Y + 1; i <= m_ScreenBottom; i++)
+                {
+                    GotoXY(m_ScreenLeft, i);
+                    ClrEol();
+                }
                 GotoXY(X, Y);
             }
             else
@@ -655,7 +661,9 @@ namespace SYRAVIO.Comm
         private void ANSI_DeleteChar(ref SuperCom.TSCRPOS ScrPos, short nCount)
         {
             GotoXY(ScrPos.X + 1, ScrPos.Y + 1);
-            WriteChar('S');
+
+            for (int i = 0; i < nCount; i++)
+                CharDelete();
         }
 
         private void ANSI_DeleteLine(ref SuperCom.TSCRPOS ScrPos, short nCount)

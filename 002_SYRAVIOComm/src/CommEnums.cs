@@ -58,8 +58,8 @@ namespace SYRAVIO.Comm
     }
 
     /// <summary>
-    /// Several names share a value, so RTS/CTS, DTR/DSR and their XON/XOFF variants cannot be told
-    /// apart after a cast or when converted back to text.
+    /// RTS and CTS share a value, as do DTR and DSR and their XON/XOFF variants, so the two names of
+    /// a pair cannot be told apart after a cast or when converted back to text.
     /// </summary>
     public enum Handshaking
     {
@@ -75,8 +75,8 @@ namespace SYRAVIO.Comm
         /// </summary>
         SCOMM_HANDSHAKE_DTR = 32,
         SCOMM_HANDSHAKE_DSR = 32,
-        SCOMM_HANDSHAKE_DTRXONXOFF = 144,
-        SCOMM_HANDSHAKE_DSRXONXOFF = 144
+        SCOMM_HANDSHAKE_DTRXONXOFF = 160,
+        SCOMM_HANDSHAKE_DSRXONXOFF = 160
     }
 
     public enum InputMode

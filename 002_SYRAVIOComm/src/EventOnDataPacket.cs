@@ -53,9 +53,9 @@ namespace SYRAVIO.Comm
         /// </summary>
         public void ReConnectEvent()
         {
-            // Each call adds the handler once more, with no guard; two calls make every packet
-            // reach it twice.
-            if (m_eventHandler != null)
+            // The handler is added only while it is not attached, so a second call does not make
+            // every packet reach it twice.
+            if (m_eventHandler != null && m_OnEvent == null)
                 m_OnEvent += m_eventHandler;
         }
         /// <summary>

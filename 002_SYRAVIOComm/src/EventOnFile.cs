@@ -18,8 +18,7 @@ namespace SYRAVIO.Comm
         private static IntPtr stintUserEventProc = IntPtr.Zero;
         private static int stUseCount = 0;
         /// <summary>
-        /// Indexed by port number, 255 slots, so valid indexes are 0 to 254; a port number of 255
-        /// would be out of range here.
+        /// Indexed by port number, 256 slots, so valid indexes are 0 to 255.
         /// </summary>
         private static OnFileEvent[] stEvArray = null;
 
@@ -29,27 +28,23 @@ namespace SYRAVIO.Comm
             {
                 lock (csOnFile)
                 {
-                    // Adding only works once the port's slot is filled, so a handler added after
-                    // DisConnectEvent or before a valid connect is silently dropped.
-                    if (stEvArray[m_CommId] != null)
-                    {
-                        m_eventHandler += value;
-                        // The slot holds a copy of the multicast delegate, so it has to be written
-                        // again after each change or the callback keeps the old list.
-                        stEvArray[m_CommId] = m_eventHandler;
-                    }
+                    m_eventHandler += value;
+                    // The slot holds a copy of the multicast delegate, so it has to be written
+                    // again after each change or the callback keeps the old list; a port not
+                    // hooked yet is hooked here.
+                    ReConnectEvent();
                 }
             }
             remove
             {
                 lock (csOnFile)
                 {
-                    if (stEvArray[m_CommId] != null)
-                        if (m_eventHandler != null)
-                        {
-                            m_eventHandler -= value;
+                    if (m_eventHandler != null)
+                    {
+                        m_eventHandler -= value;
+                        if (m_UserEventProc != IntPtr.Zero)
                             stEvArray[m_CommId] = m_eventHandler;
-                        }
+                    }
                 }
             }
         }
@@ -93,8 +88,8 @@ namespace SYRAVIO.Comm
                 if (stEvArray == null)
                 {
                     // Created once and shared by every instance; later constructors reuse it.
-                    stEvArray = new OnFileEvent[255];
-                    for(i = 0; i < 255; i++)
+                    stEvArray = new OnFileEvent[256];
+                    for(i = 0; i < 256; i++)
                         stEvArray[i] = null;
                 }
 
@@ -133,8 +128,8 @@ namespace SYRAVIO.Comm
         {
             lock (csOnFile)
             {
-                // Nothing is registered for an invalid port or a null handler, and the slot stays
-                // empty, so OnFile add calls are ignored as well.
+                // Nothing is registered for an invalid port or a null handler; an OnFile add
+                // calls this again.
                 if (m_eventHandler != null && SuperCom.ComValid(m_CommId) == 1)
                 {
                     // Guards against a second registration by the same instance, which would count
@@ -171,15 +166,13 @@ namespace SYRAVIO.Comm
             {
                 if (m_UserEventProc != IntPtr.Zero)
                 {
-                    // The count is shared by all ports, so the native callback is only cleared
-                    // when the last instance disconnects, and it is cleared on the port of that
-                    // last instance.
+                    // The port's slot and native callback are cleared when its instance
+                    // disconnects, while other ports stay connected.
                     if (stUseCount > 0)
                         stUseCount--;
-                    if ((stUseCount == 0) && (SuperCom.ComValid(m_CommId) == 1))
+                    stEvArray[m_CommId] = null;
+                    if (SuperCom.ComValid(m_CommId) == 1)
                     {
-                        // The stEvArray slot is left in place, so a still-registered native
-                        // callback would keep reaching this port's old handlers.
                         SuperCom.ComDelegate(m_CommId, 4 | SuperCom.ExtraBitsForDelegates, IntPtr.Zero, (SuperCom.PFILEINFOPROC)null);
                     }
                     m_UserEventProc = IntPtr.Zero;

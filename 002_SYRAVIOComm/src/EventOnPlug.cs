@@ -18,7 +18,8 @@ namespace SYRAVIO.Comm
         private static IntPtr stintUserEventProc = IntPtr.Zero;
         private IntPtr m_UserEventProc = IntPtr.Zero;
         /// <summary>
-        /// Static list shared by every instance; stUserPlugProc reads it without taking csOnPlug.
+        /// Static list shared by every instance; stUserPlugProc reads it once into a local without
+        /// taking csOnPlug.
         /// </summary>
         private static OnPlugEvent m_OnEvent;
         private static SuperCom.PPLUGINFOPROC stcbUserEventProc = null;
@@ -142,14 +143,13 @@ namespace SYRAVIO.Comm
                 if (m_eventHandler != null && m_UserEventProc != IntPtr.Zero)
                 {
                     m_OnEvent -= m_eventHandler;
-                    // The native callback is cleared only when no handler of any instance is left.
-                    // Until then this instance keeps its pointer, so ReConnectEvent does not add
-                    // its handler again.
+                    // The native callback is cleared only when no handler of any instance is left;
+                    // this instance drops its pointer, so ReConnectEvent adds its handler again.
                     if (m_OnEvent == null)
                     {
                         SuperCom.ComDelegate(m_CommId, 64 | SuperCom.ExtraBitsForDelegates, IntPtr.Zero, IntPtr.Zero);
-                        m_UserEventProc = IntPtr.Zero;
                     }
+                    m_UserEventProc = IntPtr.Zero;
                 }
             }
         }
@@ -201,11 +201,12 @@ namespace SYRAVIO.Comm
         {
             // Returns 0 when no handler is attached.
             int retCode = 0;
+            OnPlugEvent evT = m_OnEvent;
             
-            if (m_OnEvent != null)
+            if (evT != null)
             {
                 OnPlugEventArgs e = new OnPlugEventArgs((OnPlugEventCode)dwEventCode, pszName, Data);
-                m_OnEvent(e);
+                evT(e);
                 retCode = e.RetCode;
             }
             return retCode;

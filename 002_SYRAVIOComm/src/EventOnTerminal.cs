@@ -18,7 +18,7 @@ namespace SYRAVIO.Comm
         private static IntPtr stintUserEventProc = IntPtr.Zero;
         private static int stUseCount = 0;
         /// <summary>
-        /// Indexed by port number, 255 slots, so valid indexes are 0 to 254.
+        /// Indexed by port number, 256 slots, so valid indexes are 0 to 255.
         /// </summary>
         private static OnTerminalEvent[] stEvArray = null;
 
@@ -28,27 +28,22 @@ namespace SYRAVIO.Comm
             {
                 lock (csOnTerminal)
                 {
-                    // Adding only works while the port's slot is filled; otherwise the handler is
-                    // dropped.
-                    if (stEvArray[m_CommId] != null)
-                    {
-                        m_eventHandler += value;
-                        // The slot holds a copy of the multicast delegate, so it is written again
-                        // after each change.
-                        stEvArray[m_CommId] = m_eventHandler;
-                    }
+                    m_eventHandler += value;
+                    // The slot holds a copy of the multicast delegate, so it is written again
+                    // after each change; a port not hooked yet is hooked here.
+                    ReConnectEvent();
                 }
             }
             remove
             {
                 lock (csOnTerminal)
                 {
-                    if (stEvArray[m_CommId] != null)
-                        if (m_eventHandler != null)
-                        {
-                            m_eventHandler -= value;
+                    if (m_eventHandler != null)
+                    {
+                        m_eventHandler -= value;
+                        if (m_UserEventProc != IntPtr.Zero)
                             stEvArray[m_CommId] = m_eventHandler;
-                        }
+                    }
                 }
             }
         }
@@ -92,8 +87,8 @@ namespace SYRAVIO.Comm
                 if (stEvArray == null)
                 {
                     // Created once and shared by every instance.
-                    stEvArray = new OnTerminalEvent[255];
-                    for(i = 0; i < 255; i++)
+                    stEvArray = new OnTerminalEvent[256];
+                    for(i = 0; i < 256; i++)
                         stEvArray[i] = null;
                 }
             
@@ -163,11 +158,12 @@ namespace SYRAVIO.Comm
             {
                 if (m_UserEventProc != IntPtr.Zero)
                 {
-                    // The count is shared by all ports, so the native callback is cleared only
-                    // when the last instance disconnects.
+                    // The port's slot and native callback are cleared when its instance
+                    // disconnects, while other ports stay connected.
                     if (stUseCount > 0)
                         stUseCount--;
-                    if ((stUseCount == 0) && (SuperCom.ComValid(m_CommId) == 1))
+                    stEvArray[m_CommId] = null;
+                    if (SuperCom.ComValid(m_CommId) == 1)
                     {
                         SuperCom.ComDelegate(m_CommId, 128 | SuperCom.ExtraBitsForDelegates, IntPtr.Zero, IntPtr.Zero);
                     }

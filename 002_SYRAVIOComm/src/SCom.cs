@@ -538,7 +538,7 @@ namespace SYRAVIO.Comm
           return (int) value;
         }
         else
-          return 0;
+          return -1;
       }
       public override int Read(byte[] buffer, int offset, int count)
       {
@@ -565,7 +565,6 @@ namespace SYRAVIO.Comm
       {
         if(m_scom.PortOpen)
         {
-          m_scom.InBufferCount = 0;
           while(m_scom.OutBufferCount > 0)
             SuperCom.RS_Delay(10);
         }
@@ -585,7 +584,7 @@ namespace SYRAVIO.Comm
       {
         get
         {
-          if(m_scom.PortOpen && m_scom.InBufferCount < m_scom.InBufferSize)
+          if(m_scom.PortOpen && m_scom.OutBufferCount < m_scom.OutBufferSize)
             return true;
           else
             return false;
@@ -1686,7 +1685,7 @@ namespace SYRAVIO.Comm
                                             break;
 
                                         case "CIPMASK":
-                                            Config.Isdn.CIPMask = Convert.ToByte(valueSplit2[1]);
+                                            Config.Isdn.CIPMask = Convert.ToInt32(valueSplit2[1]);
                                             break;
                                         default:
                                             break;
@@ -1774,11 +1773,14 @@ namespace SYRAVIO.Comm
             if(value == false)
             {
               if(m_OwnPlugGuard == true)
+              {
                 PlugGuard = false;
+                m_OwnPlugGuard = true; // restored when the port opens again
+              }
               if(bOpen == true)
               {
                 if(m_DataMonitoring == true)
-                  DataMonitoring = false;
+                  StopDataMonitoring(); // the flag stays, so the port's open restores it
 
                 JobProcessing = false;
                 SuperCom.TFQ_Stop(cid);
@@ -3472,6 +3474,8 @@ namespace SYRAVIO.Comm
               if(!IsInsideDownLoadDir(e.FileName))
                 e.FileName = m_DownLoadDir + Path.GetFileName(text);
             }
+            else
+              e.FileName = m_DownLoadDir + Path.GetFileName(text);
 
             m_FileName = e.FileName;
             SetFileFlags(e);
@@ -3689,9 +3693,15 @@ namespace SYRAVIO.Comm
             lock (SuperCom.GlobalLock)
             {
                 SuperCom.ComEnterCritSec();
-                clCom = GetAvailableCommId();
-                o = H_AcceptClient(frm, IntPtr.Zero, clCom, null);
-                SuperCom.ComLeaveCritSec();
+                try
+                {
+                    clCom = GetAvailableCommId();
+                    o = H_AcceptClient(frm, IntPtr.Zero, clCom, null);
+                }
+                finally
+                {
+                    SuperCom.ComLeaveCritSec();
+                }
             }
             return o;
         }
@@ -3704,9 +3714,15 @@ namespace SYRAVIO.Comm
             lock (SuperCom.GlobalLock)
             {
                 SuperCom.ComEnterCritSec();
-                clCom = GetAvailableCommId();
-                o = H_AcceptClient(null, IntPtr.Zero, clCom, t);
-                SuperCom.ComLeaveCritSec();
+                try
+                {
+                    clCom = GetAvailableCommId();
+                    o = H_AcceptClient(null, IntPtr.Zero, clCom, t);
+                }
+                finally
+                {
+                    SuperCom.ComLeaveCritSec();
+                }
             }
             return o;
         }
@@ -3719,9 +3735,15 @@ namespace SYRAVIO.Comm
             lock (SuperCom.GlobalLock)
             {
                 SuperCom.ComEnterCritSec();
-                clCom = GetAvailableCommId();
-                o = H_AcceptClient(frm, IntPtr.Zero, clCom, t);
-                SuperCom.ComLeaveCritSec();
+                try
+                {
+                    clCom = GetAvailableCommId();
+                    o = H_AcceptClient(frm, IntPtr.Zero, clCom, t);
+                }
+                finally
+                {
+                    SuperCom.ComLeaveCritSec();
+                }
             }
             return o;
         }
@@ -3734,9 +3756,15 @@ namespace SYRAVIO.Comm
             lock (SuperCom.GlobalLock)
             {
                 SuperCom.ComEnterCritSec();
-                clCom = GetAvailableCommId();
-                o = H_AcceptClient(null, frm_handle, clCom, null);
-                SuperCom.ComLeaveCritSec();
+                try
+                {
+                    clCom = GetAvailableCommId();
+                    o = H_AcceptClient(null, frm_handle, clCom, null);
+                }
+                finally
+                {
+                    SuperCom.ComLeaveCritSec();
+                }
             }
             return o;
         }
@@ -3749,9 +3777,15 @@ namespace SYRAVIO.Comm
             lock (SuperCom.GlobalLock)
             {
                 SuperCom.ComEnterCritSec();
-                clCom = GetAvailableCommId();
-                o = H_AcceptClient(null, frm_handle, clCom, t);
-                SuperCom.ComLeaveCritSec();
+                try
+                {
+                    clCom = GetAvailableCommId();
+                    o = H_AcceptClient(null, frm_handle, clCom, t);
+                }
+                finally
+                {
+                    SuperCom.ComLeaveCritSec();
+                }
             }
             return o;
         }
@@ -3764,9 +3798,15 @@ namespace SYRAVIO.Comm
             lock (SuperCom.GlobalLock)
             {
                 SuperCom.ComEnterCritSec();
-                clCom = GetAvailableCommId(ref ComInUse);
-                o = H_AcceptClient(frm, IntPtr.Zero, clCom, null);
-                SuperCom.ComLeaveCritSec();
+                try
+                {
+                    clCom = GetAvailableCommId(ref ComInUse);
+                    o = H_AcceptClient(frm, IntPtr.Zero, clCom, null);
+                }
+                finally
+                {
+                    SuperCom.ComLeaveCritSec();
+                }
             }
             return o;
         }
@@ -3779,9 +3819,15 @@ namespace SYRAVIO.Comm
             lock (SuperCom.GlobalLock)
             {
                 SuperCom.ComEnterCritSec();
-                clCom = GetAvailableCommId(ref ComInUse);
-                o = H_AcceptClient(frm, IntPtr.Zero, clCom, t);
-                SuperCom.ComLeaveCritSec();
+                try
+                {
+                    clCom = GetAvailableCommId(ref ComInUse);
+                    o = H_AcceptClient(frm, IntPtr.Zero, clCom, t);
+                }
+                finally
+                {
+                    SuperCom.ComLeaveCritSec();
+                }
             }
             return o;
         }

@@ -519,9 +519,9 @@ namespace SYRAVIO.Comm
 
             for (int nCount = 0; nCount < nMax; nCount++)
             {
-                // This is a substring test, so the key can also match in the middle of another
-                // entry.
-                if (s[nCount].IndexOf(sKey, StringComparison.OrdinalIgnoreCase) != -1)
+                // The entry has to start with the key, so a key that ends another entry's key
+                // does not match it.
+                if (s[nCount].TrimStart().StartsWith(sKey, StringComparison.OrdinalIgnoreCase))
                 { 
                     string [] sa = s[nCount].Split('=');
                     // Returns the text between the first and second '='; anything after a further

@@ -453,7 +453,7 @@ namespace SYRAVIO.Comm
 			public extern static int RS_S7GetEthernetInfo(int Com, byte[] pszRetBuffer, ref int pdwRetBufferSize);
 
 			[DllImport("P_S7ISOTCP.DLL", EntryPoint = "RS_S7GetBoardInfoEx",  ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
-			public extern static int RS_S7GetBoardInfoEx(int Com, byte[] pszRetBuffer, ref int pdwRetBufferSize, long dwInfoMask);
+			public extern static int RS_S7GetBoardInfoEx(int Com, byte[] pszRetBuffer, ref int pdwRetBufferSize, int dwInfoMask);
 
 			[DllImport("P_S7ISOTCP.DLL", EntryPoint = "RS_S7SetPassword",  ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
 			public extern static int RS_S7SetPassword(int Com, byte[] pszPassWord);
@@ -481,7 +481,7 @@ namespace SYRAVIO.Comm
 			public extern static byte RS_S7RequestValid(System.IntPtr pRequest);
 
 			[DllImport("P_S7ISOTCP.DLL", EntryPoint = "RS_S7RequestAdd",  ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
-			public extern static long RS_S7RequestAdd(System.IntPtr pRequest, int dwArea, int dwStartAddr, int dwDataLen, byte[] pData);
+			public extern static int RS_S7RequestAdd(System.IntPtr pRequest, int dwArea, int dwStartAddr, int dwDataLen, byte[] pData);
 
 			[DllImport("P_S7ISOTCP.DLL", EntryPoint = "RS_S7RequestedItemsCount",  ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
 			public extern static int RS_S7RequestedItemsCount(System.IntPtr pRequest);

@@ -792,6 +792,14 @@ namespace SYRAVIO.Comm
 			 CallingConvention = CallingConvention.StdCall)]
 		static extern int GetWindowLong(IntPtr hwnd, int nIndex);
 
+		[DllImport("user32", EntryPoint="GetWindowLongPtr", 
+			 CallingConvention = CallingConvention.StdCall)]
+		static extern IntPtr GetWindowLongPtr(IntPtr hwnd, int nIndex);
+
+		[DllImport("user32", EntryPoint="SetWindowLongPtr", 
+			 CallingConvention = CallingConvention.StdCall)]
+		static extern IntPtr SetWindowLongPtr(IntPtr hwnd, int nIndex, IntPtr dwNewLong);
+
 		[DllImport("user32", EntryPoint="SetWindowLong", 
 			 CallingConvention = CallingConvention.StdCall)]
 		static extern int SetWindowLong(IntPtr hwnd, int nIndex, IntPtr dwNewLong);
@@ -834,11 +842,13 @@ namespace SYRAVIO.Comm
 			if(stm_hWindowHandle == System.IntPtr.Zero && hWindowHandle != System.IntPtr.Zero)
 			{
 				stm_hWindowHandle = hWindowHandle;
-				// GetWindowLong returns a 32-bit value, so the saved procedure pointer is only
-				// complete in a 32-bit process.
-				stm_SuperComWndProc = new System.IntPtr(GetWindowLong(hWindowHandle, GWL_WNDPROC));
+				// A 64-bit process reads the whole procedure pointer with GetWindowLongPtr.
+				stm_SuperComWndProc = IntPtr.Size == 8 ? GetWindowLongPtr(hWindowHandle, GWL_WNDPROC) : new System.IntPtr(GetWindowLong(hWindowHandle, GWL_WNDPROC));
 				stm_SubWndProc = new WNDPROC(SubWindowProc);
-				SetWindowLong(hWindowHandle, GWL_WNDPROC, stm_SubWndProc);
+				if(IntPtr.Size == 8)
+					SetWindowLongPtr(hWindowHandle, GWL_WNDPROC, Marshal.GetFunctionPointerForDelegate(stm_SubWndProc));
+				else
+					SetWindowLong(hWindowHandle, GWL_WNDPROC, stm_SubWndProc);
 			}
 		}
 		
@@ -874,7 +884,10 @@ namespace SYRAVIO.Comm
 				if(stm_SubWndProc != null
 					&& stm_SubWndProc == GetWindowProc(stm_hWindowHandle, GWL_WNDPROC))
 				{
-					SetWindowLong(stm_hWindowHandle, GWL_WNDPROC, stm_SuperComWndProc);
+					if(IntPtr.Size == 8)
+						SetWindowLongPtr(stm_hWindowHandle, GWL_WNDPROC, stm_SuperComWndProc);
+					else
+						SetWindowLong(stm_hWindowHandle, GWL_WNDPROC, stm_SuperComWndProc);
 					stm_SubWndProc = null;
 				}
 			}
@@ -895,7 +908,12 @@ namespace SYRAVIO.Comm
 		{
 			if(stm_SubWndProc != null
 				&& stm_SubWndProc == GetWindowProc(stm_hWindowHandle, GWL_WNDPROC))
-				SetWindowLong(stm_hWindowHandle, GWL_WNDPROC, stm_SuperComWndProc);
+			{
+				if(IntPtr.Size == 8)
+					SetWindowLongPtr(stm_hWindowHandle, GWL_WNDPROC, stm_SuperComWndProc);
+				else
+					SetWindowLong(stm_hWindowHandle, GWL_WNDPROC, stm_SuperComWndProc);
+			}
 		}
 		#endregion
 	} //END of EventHelper
@@ -912,28 +930,28 @@ namespace SYRAVIO.Comm
 		private event OnCommEvent m_eventHandler;
 		/// Delegate for the ONCOMM event 
 		public event OnCommEvent OnComm {
-			// A handler is added only after the constructor has registered this port in stEvArray.
-			// Otherwise the add is silently ignored. The combined delegate is written back so the
-			// static callback sees the change.
+			// The combined delegate is written back so the static callback sees the change; a
+			// port not hooked yet is hooked by the add.
 			add 
 			{
 				lock(csOnComm)
 				{
-					if(stEvArray[m_CommId] != null)
-					{
-						m_eventHandler += value;
+					m_eventHandler += value;
+					if(m_UserEventProc != System.IntPtr.Zero)
 						stEvArray[m_CommId] = m_eventHandler;
-					}
+					else
+						ReConnectEvent();
 				}
 			}
 			remove
 			{
 				lock(csOnComm)
 				{
-					if(stEvArray[m_CommId] != null && m_eventHandler != null)
+					if(m_eventHandler != null)
 					{
 						m_eventHandler -= value;
-						stEvArray[m_CommId] = m_eventHandler;
+						if(m_UserEventProc != System.IntPtr.Zero)
+							stEvArray[m_CommId] = m_eventHandler;
 					}
 				}
 			}
@@ -956,10 +974,9 @@ namespace SYRAVIO.Comm
 			{
 				if (stEvArray == null)
 				{
-					// Sized 255, so Com must be 0..254. A larger Com throws
-					// IndexOutOfRangeException in the accessors and the callback.
-					stEvArray = new OnCommEvent[255];	// MAX_COMPORT+1
-					for(int i=0; i<255; i++)
+					// Sized 256, so Com may be 0..255.
+					stEvArray = new OnCommEvent[256];	// MAX_COMPORT+1
+					for(int i=0; i<256; i++)
 					{
 						stEvArray[i] = null; 
 					}
@@ -1038,8 +1055,8 @@ namespace SYRAVIO.Comm
 		}
 
 		/// <summary>
-		/// stUseCount is shared by all ports, so the driver hooks are removed only when the last
-		/// connected instance disconnects, not when the last one on a given port does.
+		/// The port's driver hooks and slot are removed when its instance disconnects, while other
+		/// ports stay connected.
 		/// </summary>
 		public unsafe void DisConnectEvent()
 		{
@@ -1052,7 +1069,8 @@ namespace SYRAVIO.Comm
 
 					// If the port is no longer valid, the hooks are not touched, but this instance
 					// is still marked as disconnected.
-					if(stUseCount == 0 && SuperCom.ComValid(m_CommId) == 1)
+					stEvArray[m_CommId] = null;
+					if(SuperCom.ComValid(m_CommId) == 1)
 					{
 						SuperCom.ComGetSetEventProc(m_CommId, cbPrevUserEventProc);
 						SuperCom.ComDelegate(m_CommId, 1 | SuperCom.ExtraBitsForDelegates, System.IntPtr.Zero, (SuperCom.PUSEREVENTPROC)null);

@@ -595,9 +595,9 @@ namespace SYRAVIO.Comm
 		public	const int FLAG_ASCII_RX_CONTINUE_ON_EOF		= 0x00040000;
 		public	const int FLAG_ASCII_TX_STOP_ON_EOF			= 0x00080000;
 		public	const int FLAG_ASCII_TIMEOUT				= 0x00100000;
-		public	const int FLAG_ASCII_RES1					= 0x02000000;
-		public	const int FLAG_ASCII_RES2					= 0x04000000;
-		public	const int FLAG_ASCII_RES3					= 0x08000000;
+		public	const int FLAG_ASCII_RES1					= 0x00200000;
+		public	const int FLAG_ASCII_RES2					= 0x00400000;
+		public	const int FLAG_ASCII_RES3					= 0x00800000;
 
 		// ...........................................
 		// FLAG_DATA_FILTER_BITS
@@ -2002,13 +2002,14 @@ namespace SYRAVIO.Comm
 		public static extern int RS_ConnectState(int Com);
 
 		/// <summary>
-		/// A string parameter is copied in as NUL-terminated ANSI text, and nothing is copied back.
-		/// Whatever the native side writes into lpszModemResult therefore never reaches the caller.
-		/// Characters outside the ANSI code page are best-fit mapped on the way in.
+		/// The string parameters are copied in as NUL-terminated ANSI text; lpszModemResult is a
+		/// StringBuilder, so what the native side writes there comes back to the caller; give it a
+		/// capacity of MAXCONNECTRESULT. Characters outside the ANSI code page are best-fit mapped
+		/// on the way in.
 		/// </summary>
 		[DllImport(sDLLName, ExactSpelling = true, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Ansi)]
 		public static extern int RS_ConnectEx(int Com,int ConnectDelay,byte bCheckModemResult,
-											  [MarshalAs(UnmanagedType.LPStr)] string lpszModemResult,
+											  [MarshalAs(UnmanagedType.LPStr)] StringBuilder lpszModemResult,
 											  PCONNECTINFOPROC pInfoProc,
 											  [MarshalAs(UnmanagedType.LPStr)] string lpszInitString,
 											  [MarshalAs(UnmanagedType.LPStr)] string lpszDestAddress,
@@ -2017,7 +2018,7 @@ namespace SYRAVIO.Comm
 
 		[DllImport(sDLLName, ExactSpelling = true, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Ansi)]
 		public static extern int RS_ConnectEx(int Com,int ConnectDelay,byte bCheckModemResult,
-											  [MarshalAs(UnmanagedType.LPStr)] string lpszModemResult,
+											  [MarshalAs(UnmanagedType.LPStr)] StringBuilder lpszModemResult,
 											  IntPtr pInfoProc,
 											  [MarshalAs(UnmanagedType.LPStr)] string lpszInitString,
 											  [MarshalAs(UnmanagedType.LPStr)] string lpszDestAddress,

@@ -116,7 +116,62 @@ namespace Tests.Comm
                 var got = new byte[data.Length];
                 Assert.Equal(data.Length, a.Stream.Read(got, 0, got.Length));
                 Assert.Equal(data, got);
+                Assert.Equal(-1, a.Stream.ReadByte());
+
+                b.Stream.Write(data, 0, 2);
+                Until(() => a.InBufferCount >= 2);
+                a.Stream.Flush();
+                Assert.Equal(2, a.InBufferCount);
             });
+        }
+
+        [Fact]
+        public void Event_handlers_follow_their_port_as_it_connects_and_disconnects()
+        {
+            var a = new TSCom(6, IntPtr.Zero);
+            var b = new TSCom(7, IntPtr.Zero);
+            WithPorts(a, b, () =>
+            {
+                int seen = 0, added = 0;
+                var ev = new EventOnComm(6, IntPtr.Zero, e => Interlocked.Increment(ref seen));
+                b.OutputString = "1";
+                Until(() => seen > 0);
+                Assert.True(seen > 0);
+
+                // Port 7 stays connected while port 6's handler is disconnected.
+                ev.DisConnectEvent();
+                seen = 0;
+                b.OutputString = "2";
+                Until(() => a.InBufferCount >= 2);
+                Thread.Sleep(200);
+                Assert.Equal(0, seen);
+
+                // A handler added to an instance made without one is hooked, not dropped.
+                var late = new EventOnComm(6, IntPtr.Zero, null);
+                late.OnComm += e => Interlocked.Increment(ref added);
+                b.OutputString = "3";
+                Until(() => added > 0);
+                Assert.True(added > 0);
+                late.DisConnectEvent();
+            });
+
+            new EventOnConnect(255, IntPtr.Zero, null).OnConnect += e => { };
+
+            int packets = 0;
+            var dp = new EventOnDataPacket(6, IntPtr.Zero, e => packets++);
+            dp.ReConnectEvent();
+            dp.CallUserDataPacketProc(OnDataPacketEventCode.SCOMM_DATAPACKET_OK, new byte[1], 1);
+            Assert.Equal(1, packets);
+
+            int plugs = 0;
+            var p1 = new EventOnPlug(0, IntPtr.Zero, e => plugs++);
+            var p2 = new EventOnPlug(0, IntPtr.Zero, e => { });
+            p1.DisConnectEvent();
+            p1.ReConnectEvent();
+            var raise = (SuperCom.PPLUGINFOPROC)System.Runtime.InteropServices.Marshal.GetDelegateForFunctionPointer(p2.UserEventProc, typeof(SuperCom.PPLUGINFOPROC));
+            raise(1, IntPtr.Zero, 0);
+            Assert.Equal(1, plugs);
+            GC.KeepAlive(p2);
         }
 
         [Fact]

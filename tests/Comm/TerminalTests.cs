@@ -56,11 +56,16 @@ namespace Tests.Comm
             Raise(t, (int)SuperCom.TVT52ACTION.cfVT52CLEAREOL, 0, 7, 1);  // ESC K
             Assert.Equal("HELLO", t.Line(0).TrimEnd());
 
+            t.GotoXY(0, 5);
+            t.WriteStr("BELOW");
             t.GotoXY(0, 3);
             t.WriteStr("ROW");
-            Raise(t, (int)SuperCom.TVT52ACTION.cfVT52CLEAREOS, 0, 1, 1);  // ESC J
-            Assert.Equal("", t.ScreenString.Replace("\r\n", "").Trim());
-            Assert.Equal(3, t.WhereX);
+            t.GotoXY(1, 3);
+            Raise(t, (int)SuperCom.TVT52ACTION.cfVT52CLEAREOS, 0, 1, 1);  // ESC J: cursor to end of screen
+            Assert.Equal("HELLO", t.Line(0).TrimEnd());
+            Assert.Equal("R", t.Line(3).TrimEnd());
+            Assert.Equal("", t.Line(5).Trim());
+            Assert.Equal(1, t.WhereX);
             Assert.Equal(3, t.WhereY);
         }
 
@@ -84,6 +89,8 @@ namespace Tests.Comm
 
             Raise(t, (int)SuperCom.TANSIACTION.cfANSIINSCHAR, 2, -1, 2);  // ESC [2@ at line 3
             Assert.Equal("  three", t.Line(3).TrimEnd());
+            Raise(t, (int)SuperCom.TANSIACTION.cfANSIDELCHAR, 2, -1, 2);  // ESC [2P
+            Assert.Equal("three", t.Line(3).TrimEnd());
 
             Raise(t, (int)SuperCom.TANSIACTION.cfSCROLLUP, 1, 1, 1);
             Assert.Equal("", t.Line(0).Trim());
