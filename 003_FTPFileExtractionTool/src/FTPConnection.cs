@@ -370,7 +370,7 @@ namespace FTP_FileExtractionTool
                             string fileName = Path.GetFileName(fullPath);
                             string extensionComp = fileName.Substring(fileName.LastIndexOf('.') + 1);
                             int extensionLocation = fileName.LastIndexOf('.');
-                            string filenameNoExtension = fileName.Substring(0, extensionLocation);
+                            string filenameNoExtension = extensionLocation < 0 ? fileName : fileName.Substring(0, extensionLocation);
                             doRename = CommonFileOperations.DetermineRename(fullPath, renameOption);
                             if (doRename == 1)
                             {
@@ -405,7 +405,7 @@ namespace FTP_FileExtractionTool
                                 coordTime = CommonFileOperations.FormatCFGTime(coordTime);
                             }
                             int extensionLocation = fileName.LastIndexOf('.');
-                            string filenameNoExtension = fileName.Substring(0, extensionLocation);
+                            string filenameNoExtension = extensionLocation < 0 ? fileName : fileName.Substring(0, extensionLocation);
                             doRename = CommonFileOperations.DetermineRename(fullPath, renameOption);
                             if (doRename == 1)
                             {
@@ -817,6 +817,10 @@ namespace FTP_FileExtractionTool
             {
                 deviceName = lineElements[5].Trim();
             }
+            if (lineElements[5].Length == 0)
+            {
+                deviceName = "";
+            }
             if (lineElements[4].Length == 0)
             {
                 stationName = BaseClass.myHeaders.stationName;
@@ -907,6 +911,8 @@ namespace FTP_FileExtractionTool
                     passedConnect = 1;
                     foreach (string exactLocation in remotePaths)
                     {
+                        if (exactLocation.Length == 0)
+                            continue;
                         conn.SetWorkingDirectory("/");
                         string dataSegment;
                         if (exactLocation[0] == '*')
@@ -917,7 +923,7 @@ namespace FTP_FileExtractionTool
                         {
                             dataSegment = exactLocation;
                         }
-                        if (dataSegment[0] != '/')
+                        if (dataSegment.Length == 0 || dataSegment[0] != '/')
                         {
                             dataSegment = "/" + dataSegment;
                         }
@@ -975,6 +981,8 @@ namespace FTP_FileExtractionTool
                                         }
                                         MaintainLog.AddToLog("Adding " + file + " to potential download list.", activityLog);
                                         fileList.Add(file);
+                                        if (fileList_Index == fileTimeList.Length)
+                                            Array.Resize(ref fileTimeList, fileList_Index * 2);
                                         fileTimeList[fileList_Index] = fileTime;
                                         fileList_Index = fileList_Index + 1;
                                     }

@@ -46,12 +46,14 @@ namespace FTP_FileExtractionTool
 			splitTime = fileTime.Split(' ');
 			splitTimeRHS = splitTime[0].Split('/');
 			splitTimeLHS = splitTime[1].Split(':');
-			// 12 PM stays 12, but 12 AM is not turned into 00.
+			// 12 PM stays 12, and 12 AM becomes 00.
 			if(splitTime[2] == "PM" && null != splitTimeLHS[0] && Int32.TryParse(splitTimeLHS[0], out intTimePMElement) && intTimePMElement < 12)
 			{
 				intTimePMElement += 12;
 				splitTimeLHS[0] = intTimePMElement.ToString();
 			}
+			if(splitTime[2] == "AM" && splitTimeLHS[0] == "12")
+				splitTimeLHS[0] = "00";
 			// Zero minutes or seconds become 01, so 3:00:00 PM gives 150101 and not 150000.
 			if(splitTimeLHS[1] == "00")
 				splitTimeLHS[1] = "01";

@@ -206,6 +206,12 @@ namespace FTP_FileExtractionTool
             if (filename.Contains('\\')) {
                 localFilename = filename.Substring((filename.LastIndexOf("\\")) + 1);
             }
+            // In TRIG mode the listing was not pre-filtered by time, so the task time is checked
+            // here, as for the other files.
+            if (turboOption == "0" && Int64.Parse(fileTime) / 1000 <= CommonFileOperations.GetUNIXTime(taskFileTime)) {
+                MaintainLog.AddToLog(file + " is older then the time specified in the task file, this file will not be downloaded.", activityLog);
+                return 0;
+            }
             MaintainLog.AddToLog("Downloading: " + filename, activityLog);
             localFilename = pathname + "\\" + localFilename;
             MMSFileOperations.DownloadFile(filename, localFilename, con);
@@ -382,8 +388,7 @@ namespace FTP_FileExtractionTool
         public string MMSConnect(string pathname, string healthLog)
         { 
             List<string> potentialDownloadList = new List<string>();
-            // One slot per listed file for each directory; more than 1000 matches in one directory
-            // overflows the array.
+            // One slot per listed file for each directory; it grows past 1000 matches.
             string[] fileDateTimeArray = new string[1000];
             string activityLogMessageString = "";
             // Progress lines are appended here only for local runs.
@@ -488,6 +493,8 @@ namespace FTP_FileExtractionTool
                                     potentialDownloadList.Add(filename);
                                     // fileDateTimeArray is indexed in listing order and is sorted
                                     // together with the list before download.
+                                    if (x == fileDateTimeArray.Length)
+                                        Array.Resize(ref fileDateTimeArray, x * 2);
                                     fileDateTimeArray[x] = filetime;
                                     x++;
                                 }
@@ -507,7 +514,7 @@ namespace FTP_FileExtractionTool
                                     }
                                 }
                                 else if (remotePath[remotePath.Length - 1] == '/')
-                                    localnetworkPath = remotePath.Replace("/", string.Empty);
+                                    localnetworkPath = remotePath.Remove(remotePath.Length - 1, 1);
                             }
                             else if (remotePath == "/")
                             {
@@ -584,17 +591,14 @@ namespace FTP_FileExtractionTool
                                                     }
                                                     if (fileCount == 0)
                                                     {
-                                                        // When the CFF is not renamed, done and
-                                                        // finalFileTime are not advanced.
+                                                        // Renamed or moved, the CFF advances done and
+                                                        // finalFileTime.
                                                         if (CommonFileOperations.DetermineRename(filename, renameOption) == (int)RENAME_LOGIC.RENAME_FILE)
                                                         {
                                                             activityLogMessageString = "Renaming: " + filename;
                                                             MaintainLog.AddToLog(activityLogMessageString, activityLog);
                                                             CommonFileOperations.RenameFile(localFilename, filenameNoExtension, extension, outputPath, filetime,
                                                             timeCode, stationName, deviceName, companyName, renameOption);
-                                                            long filetimeInt = CommonFileOperations.GetUNIXTime(filetime);
-                                                            finalFileTime = MMSFileOperations.GetFinalTime(filetimeInt, filetime, finalFileTime);
-                                                            done++;
                                                         }
                                                         else
                                                         {
@@ -606,6 +610,9 @@ namespace FTP_FileExtractionTool
                                                             }
                                                             System.IO.File.Move(localFilename, localOutputPath);
                                                         }
+                                                        long filetimeInt = CommonFileOperations.GetUNIXTime(filetime);
+                                                        finalFileTime = MMSFileOperations.GetFinalTime(filetimeInt, filetime, finalFileTime);
+                                                        done++;
                                                     }
                                                 }
                                                 if (extension == "CFG")
@@ -657,9 +664,6 @@ namespace FTP_FileExtractionTool
                                                             MaintainLog.AddToLog(activityLogMessageString, activityLog);
                                                             CommonFileOperations.RenameFile(localFilename, filenameNoExtension, extension, outputPath, cfgFileTime,
                                                             timeCode, stationName, deviceName, companyName, renameOption);
-                                                            long filetimeInt = CommonFileOperations.GetUNIXTime(cfgFileTime);
-                                                            finalFileTime = MMSFileOperations.GetFinalTime(filetimeInt, cfgFileTime, finalFileTime);
-                                                            done++;
                                                         }
                                                         else
                                                         {
@@ -673,6 +677,9 @@ namespace FTP_FileExtractionTool
                                                             System.IO.File.Move(localFilename, localOutputPath);
 
                                                         }
+                                                        long filetimeInt = CommonFileOperations.GetUNIXTime(cfgFileTime);
+                                                        finalFileTime = MMSFileOperations.GetFinalTime(filetimeInt, cfgFileTime, finalFileTime);
+                                                        done++;
                                                     }
                                                     else
                                                     {

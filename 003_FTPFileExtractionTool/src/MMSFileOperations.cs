@@ -106,11 +106,17 @@ namespace FTP_FileExtractionTool
             // FileMode.Create overwrites an existing local file of the same name.
             Stream stream = new FileStream(localFilename, FileMode.Create);
             BinaryWriter writer = new BinaryWriter(stream);
-            con.GetFile(filename, GetFileHandler, writer);
-            // The writer is disposed before the stream, which flushes the buffered data; an
-            // exception from GetFile skips both and leaves the file open.
-            writer.Dispose();
-            stream.Dispose();
+            try
+            {
+                con.GetFile(filename, GetFileHandler, writer);
+            }
+            finally
+            {
+                // The writer is disposed before the stream, which flushes the buffered data; an
+                // exception from GetFile closes the file too.
+                writer.Dispose();
+                stream.Dispose();
+            }
         }
 
         //Check the file downloaded successfully.

@@ -132,6 +132,10 @@ namespace FTP_FileExtractionTool
                 deviceName = lineElements[5].Trim();
 
             }
+            if (lineElements[5].Length == 0)
+            {
+                deviceName = "";
+            }
             if (lineElements[4].Length == 0)
             {
                 stationName = BaseClass.myHeaders.stationName;
@@ -163,6 +167,7 @@ namespace FTP_FileExtractionTool
             {
 
                 extensionlist = lineElements[10].Trim().Split('|');
+                isStar = 0;
             }
             else
             {
@@ -195,13 +200,13 @@ namespace FTP_FileExtractionTool
             int filesDownloaded = 0;
             int connection = 0;
             int exception = 0;
+            int Com = 0;
 
 
             try
             {
                 SuperCom.SetLicense("YOUR-SUPERCOM-LICENSE-KEY");
 
-                int Com = 0;
 
 
 
@@ -442,6 +447,13 @@ namespace FTP_FileExtractionTool
                 {
                     error = taskFileTime;
 
+                    // Logs out and hangs up as a run without an exception does.
+                    if (connection == 1)
+                    {
+                        TransmitAndReceive(Com, "EXIT" + '\r');
+                        SuperCom.RSH_HangUp(Com);
+                    }
+
                     if (isRemote == 0)
                     {
                         if (lineCount != totalLines)
@@ -545,7 +557,7 @@ namespace FTP_FileExtractionTool
                                 fileTimeList.Add(checkDate);
                                 fileTimeList.Add(checkDate);
 
-                                if (extensionlist.Contains("HDR"))
+                                if (isStar == 1 || extensionlist.Contains("HDR"))
                                 {
                                     String headerFile = "RO-" + parsedLine[0] + "B" + IDNo.ToString() + ".HDR" + '\r';
                                     totalEvaluted++;

@@ -669,6 +669,8 @@ namespace FTP_FileExtractionTool
 
             if (lineElements[5].Length > 0)
                 deviceName = lineElements[5].Trim();
+            else
+                deviceName = "";
 
             if (lineElements[4].Length == 0)
                 stationName = BaseClass.myHeaders.stationName;
@@ -773,6 +775,8 @@ namespace FTP_FileExtractionTool
                     foreach (string directory in remotePaths)
                     {
                         bool recursionBool = false;
+                        if (directory.Length == 0)
+                            continue;
 
                         if (directory[0] == '*')
                         {
@@ -784,7 +788,7 @@ namespace FTP_FileExtractionTool
                             remotePath = directory;
                         }
 
-                        if (remotePath[0] != '/')
+                        if (remotePath.Length == 0 || remotePath[0] != '/')
                         {
                             remotePath = "/" + remotePath;
                         }

@@ -82,7 +82,7 @@ namespace FTP_FileExtractionTool
 
             foreach (string file in files)
             {
-                if (file.Contains(".CFG"))
+                if (file.ToUpper().Contains(".CFG"))
                     resultCode = 1;
             }
 

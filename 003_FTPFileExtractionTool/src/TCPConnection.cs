@@ -46,7 +46,7 @@ namespace FTP_FileExtractionTool
                 splits[i] = "";
             }
             // A token is stored only when a space follows it, so a token at the end of the line is
-            // dropped. More than 20 tokens in a line throws IndexOutOfRangeException.
+            // dropped. The array grows by 20 empty slots when a line holds more tokens.
             foreach(char c in line.ToCharArray())
             {
                 if (c != ' ')
@@ -55,6 +55,8 @@ namespace FTP_FileExtractionTool
                 }
                 if (c == ' ' && (temp.Length != 0))
                 {
+                    if (index == splits.Length)
+                        splits = splits.Concat(Enumerable.Repeat("", 20)).ToArray();
                     splits[index] = temp;
                     index++;
                     temp = "";

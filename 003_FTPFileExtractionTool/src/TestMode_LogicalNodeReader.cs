@@ -120,10 +120,9 @@ namespace FTP_FileExtractionTool
         }
         public void OutputNodes()
         {
-            // Builds the file name stamp by splitting the culture-formatted current time. It
-            // assumes month/day/year with '/' and ':' separators, and an AM/PM marker when there
-            // are three parts.
-            string[] datetime = DateTime.Now.ToString().Split(' ');
+            // Builds the file name stamp by splitting the current time, formatted month/day/year
+            // with '/' and ':' separators and an AM/PM marker whatever the machine's culture.
+            string[] datetime = DateTime.Now.ToString("MM/dd/yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture).Split(' ');
             string[] dateSplit = datetime[0].Split('/');
             string[] timeSplit = datetime[1].Split(':');
 
@@ -156,7 +155,7 @@ namespace FTP_FileExtractionTool
             if (datetime.Length == 3)
             {
                 // Converts 12-hour time to 24-hour: 3 PM becomes 15, 12 PM stays 12, and 12 AM
-                // becomes 0.
+                // becomes 00.
                 if (datetime[2] == "PM" && timeSplit[0] != "12")
                 {
                     int intHourPM = Int32.Parse(timeSplit[0]);
@@ -166,9 +165,9 @@ namespace FTP_FileExtractionTool
                 if (datetime[2] == "AM" && timeSplit[0] == "12")
                 {
                     int intHourPM = Int32.Parse(timeSplit[0]);
-                    // The result is the single digit "0", because padding has already been done.
+                    // Padded here, because padding has already been done above.
                     intHourPM = intHourPM - 12;
-                    timeSplit[0] = intHourPM.ToString();
+                    timeSplit[0] = intHourPM.ToString("00");
                 }
             }
 
@@ -190,8 +189,8 @@ namespace FTP_FileExtractionTool
                 outputLines[index] = outputString;
                 index++;
             }
-            // The header names three columns but each row holds only name and value.
-            System.IO.File.WriteAllText(filename, "Field_Name,Field_Number,Field_Value\r\n");
+            // Each row holds the name and the value.
+            System.IO.File.WriteAllText(filename, "Field_Name,Field_Value\r\n");
             System.IO.File.AppendAllLines(filename, outputLines);
         }
     }

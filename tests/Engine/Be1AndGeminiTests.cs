@@ -50,7 +50,7 @@ namespace Tests.Engine
                     while (!received.Contains("quit\r"))
                         received += Encoding.ASCII.GetString(buffer, 0, stream.Read(buffer, 0, buffer.Length));
                     byte[] reply = Encoding.ASCII.GetBytes(received.Contains("\radmin\rsecret\rhis 1\r")
-                        ? "Event history\r\n  1  01/03/21 10:15:30.125  TRIP  Overcurrent phase A\r\n  2  02/03/21 11:20:45.500  CLOSE Breaker 52A\r\nshort 1/2 3:4\r\n"
+                        ? "Event history\r\n  1  01/03/21 10:15:30.125  TRIP  Overcurrent phase A\r\n  2  02/03/21 11:20:45.500  CLOSE Breaker 52A\r\n  3  03/03/21 12:00:00.000  ALARM a b c d e f g h i j k l m n o p q r s t u v\r\nshort 1/2 3:4\r\n"
                         : "Access denied\r\n");
                     stream.Write(reply, 0, reply.Length);
                 }
@@ -67,7 +67,7 @@ namespace Tests.Engine
                 device.Join();
                 Assert.Equal(Path.Combine(work, "newfile.txt"), Path.GetFullPath(file));
                 Assert.Contains("CLOSE Breaker 52A", File.ReadAllText(file));
-                Assert.Equal("02/03/21 11:20:45.500", gemini.ParseFile(file));
+                Assert.Equal("03/03/21 12:00:00.000", gemini.ParseFile(file));
                 Assert.Contains("Successfully connected to: 127.0.0.1:" + port + " via TCP", File.ReadAllText(log));
 
                 var closed = new TCPConnection("127.0.0.1", "admin", "secret", Records.ClosedPort(), log);

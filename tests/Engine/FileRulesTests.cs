@@ -48,6 +48,7 @@ namespace Tests.Engine
             Assert.Equal(when, CommonFileOperations.GetDatefromUNIXtime(unix));
             Assert.Equal(0, CommonFileOperations.GetUNIXTime("not a time"));
             Assert.Equal(0, CommonFileOperations.GetUNIXTime(""));
+            Assert.Equal("20210307,003045", FTPFileOperations.FormatFTPTime("3/7/2021 12:30:45 AM", "CLNS"));
         }
 
         [Theory]
