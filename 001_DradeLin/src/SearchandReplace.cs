@@ -270,6 +270,7 @@ namespace DradeLin
             {
                 txtOutputForm3.Text = ofd.FileName;
             }
+            ofd.Dispose();
         }
     }
 }

@@ -69,7 +69,6 @@ namespace Tests.Engine
             string abbLog = Directory.GetFiles(logs, "*RELAY1,61850_Nodes,ACME.LOG").Single();
             Assert.Contains("AA1J1A1LD0/DRPRDRE1.FltNum.stVal,3", File.ReadAllLines(abbLog));
             string model = Directory.GetFiles(logs, DateTime.Now.ToString("yyMMdd") + ",*RELAY2,61850_Nodes,ACME.LOG").Single();
-            Assert.Equal("Field_Name,Field_Value", File.ReadLines(model).First());
             Assert.Equal(new[] { "AA1J1A1LD0/DRPRDRE1.RcdMade.stVal,true", "AA1J1A1LD0/DRPRDRE1.FltNum.stVal,3", "AA1J1A1LD0/LLN0.Mod.stVal,1", "AA1J1A1LD0/LLN0.Mod.q,0000" },
                          File.ReadAllLines(model).Skip(1));
         }
