@@ -845,16 +845,25 @@ namespace SYRAVIO.Comm
 				// A 64-bit process reads the whole procedure pointer with GetWindowLongPtr.
 				stm_SuperComWndProc = IntPtr.Size == 8 ? GetWindowLongPtr(hWindowHandle, GWL_WNDPROC) : new System.IntPtr(GetWindowLong(hWindowHandle, GWL_WNDPROC));
 				stm_SubWndProc = new WNDPROC(SubWindowProc);
-				if(IntPtr.Size == 8)
-					SetWindowLongPtr(hWindowHandle, GWL_WNDPROC, Marshal.GetFunctionPointerForDelegate(stm_SubWndProc));
-				else
-					SetWindowLong(hWindowHandle, GWL_WNDPROC, stm_SubWndProc);
+				SetWndProc(hWindowHandle, Marshal.GetFunctionPointerForDelegate(stm_SubWndProc));
 			}
 		}
 		
 		#endregion
 
 		#region private Methods
+
+		/// <summary>
+		/// Sets the window procedure, with SetWindowLongPtr in a 64-bit process so the whole
+		/// pointer is written.
+		/// </summary>
+		private static void SetWndProc(IntPtr hwnd, IntPtr proc)
+		{
+			if(IntPtr.Size == 8)
+				SetWindowLongPtr(hwnd, GWL_WNDPROC, proc);
+			else
+				SetWindowLong(hwnd, GWL_WNDPROC, proc);
+		}
 
 		/// <summary>
 		/// Calls the original SuperCom Windows procedure
@@ -884,10 +893,7 @@ namespace SYRAVIO.Comm
 				if(stm_SubWndProc != null
 					&& stm_SubWndProc == GetWindowProc(stm_hWindowHandle, GWL_WNDPROC))
 				{
-					if(IntPtr.Size == 8)
-						SetWindowLongPtr(stm_hWindowHandle, GWL_WNDPROC, stm_SuperComWndProc);
-					else
-						SetWindowLong(stm_hWindowHandle, GWL_WNDPROC, stm_SuperComWndProc);
+					SetWndProc(stm_hWindowHandle, stm_SuperComWndProc);
 					stm_SubWndProc = null;
 				}
 			}
@@ -908,12 +914,7 @@ namespace SYRAVIO.Comm
 		{
 			if(stm_SubWndProc != null
 				&& stm_SubWndProc == GetWindowProc(stm_hWindowHandle, GWL_WNDPROC))
-			{
-				if(IntPtr.Size == 8)
-					SetWindowLongPtr(stm_hWindowHandle, GWL_WNDPROC, stm_SuperComWndProc);
-				else
-					SetWindowLong(stm_hWindowHandle, GWL_WNDPROC, stm_SuperComWndProc);
-			}
+				SetWndProc(stm_hWindowHandle, stm_SuperComWndProc);
 		}
 		#endregion
 	} //END of EventHelper
