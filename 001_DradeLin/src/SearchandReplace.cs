@@ -156,20 +156,20 @@ namespace DradeLin
             {
                 // Each selected row's grid index; its ToString text ("DataGridViewRow { Index=3 }"
                 // on Windows) is not the same under Mono.
-                int[] numSelected = new int[selectedRows.Count];
+                int[] selectedIndexes = new int[selectedRows.Count];
                 for (int i = 0; i < selectedRows.Count; i++)
                 {
-                    numSelected[i] = selectedRows[i].Index;
+                    selectedIndexes[i] = selectedRows[i].Index;
                 }
 
-                for (int i = 0; i < numSelected.Length; i++)
+                for (int i = 0; i < selectedIndexes.Length; i++)
                 {
                     // This loop stops one short of Rows.Count, so the last grid row is never
                     // written, even when it is selected. A selected index that appears twice
                     // rewrites the same values.
                     for(int j = 0; j < userControl1.dataGridView1.Rows.Count - 1; j++)
                     {
-                        if(j == numSelected[i])
+                        if(j == selectedIndexes[i])
                         {
                             if (cmbConnectionTypeForm3.Text.Length > 0)
                             {
