@@ -3628,7 +3628,7 @@ namespace SYRAVIO.Comm
                 {
                     try
                     {
-                        o = Activator.CreateInstance(t, new object[] { (object)clCom, (object)frm_handle });
+                        o = Activator.CreateInstance(t, new object[] { clCom, frm_handle });
                     }
                     catch
                     {
@@ -3639,7 +3639,7 @@ namespace SYRAVIO.Comm
                     {
                         try
                         {
-                            o = Activator.CreateInstance(t, new object[] { (object)clCom, (object)frm });
+                            o = Activator.CreateInstance(t, new object[] { clCom, frm });
                         }
                         catch
                         {
@@ -3649,7 +3649,7 @@ namespace SYRAVIO.Comm
                 {
                     try
                     {
-                        o = Activator.CreateInstance(t, new object[] { (object)clCom });
+                        o = Activator.CreateInstance(t, new object[] { clCom });
                     }
                     catch
                     {
@@ -3662,22 +3662,22 @@ namespace SYRAVIO.Comm
                     System.Reflection.MethodInfo methodInfo;
 
                     methodInfo = t.GetMethod("set_Parent");
-                    methodInfo.Invoke((object)o, new object[] { (object)this });
+                    methodInfo.Invoke(o, new object[] { this });
 
                     methodInfo = t.GetMethod("set_CommPort");
-                    methodInfo.Invoke((object)o, new object[] { (object)(clCom + 1) });
+                    methodInfo.Invoke(o, new object[] { clCom + 1 });
 
                     methodInfo = t.GetMethod("set_ComType");
-                    methodInfo.Invoke((object)o, new object[] { ComType.COMTYPE_WINSOCK_CLIENT });
+                    methodInfo.Invoke(o, new object[] { ComType.COMTYPE_WINSOCK_CLIENT });
 
                     methodInfo = t.GetMethod("set_hCom");
-                    methodInfo.Invoke((object)o, new object[] { (object)this.Info.TcpIp.ClientSocket });
+                    methodInfo.Invoke(o, new object[] { this.Info.TcpIp.ClientSocket });
 
                     methodInfo = t.GetMethod("set_Settings");
-                    methodInfo.Invoke((object)o, new object[] { "IP=" + this.Info.TcpIp.ClientIP + ";PORT=" + this.Info.TcpIp.ClientPort + ";" });
+                    methodInfo.Invoke(o, new object[] { "IP=" + this.Info.TcpIp.ClientIP + ";PORT=" + this.Info.TcpIp.ClientPort + ";" });
 
                     methodInfo = t.GetMethod("set_PortOpen");
-                    methodInfo.Invoke((object)o, new object[] { (object)true });
+                    methodInfo.Invoke(o, new object[] { true });
 
                     return o;
                 }

@@ -119,7 +119,7 @@ namespace SYRAVIO.Comm
 			/// Setting this high bit in the area value asks for a bit-level item instead of a
 			/// byte-level one; unchecked is needed because 0x8000 is given as an int literal.
 			/// </summary>
-			public const int ORG_REQ_IN_BITS = unchecked((int)0x8000);
+			public const int ORG_REQ_IN_BITS = 0x8000;
 
 			//
 			// The return code you get with the S7RequestedItemRetCode function is either zero (if there is no error), or holds one of the following values.

@@ -93,28 +93,28 @@ namespace SYRAVIO.Comm
 		public const byte SP	=  32;
 
 		// ERRORS
-		public const int ERRTIMEOUT		= unchecked((int)(-9999)); // Physical Level, XMODEM-Software Level
+		public const int ERRTIMEOUT		= -9999; // Physical Level, XMODEM-Software Level
 		/// <summary>
 		/// The codes count down from -9999 in steps of one, so a new code takes the next unused
 		/// negative value. They stay far below scOK and the small positive sc codes.
 		/// </summary>
-		public const int ERRCANCELED	= unchecked((int)(-9998)); // Graceful exit from XMODEM or YMODEM Batch
-		public const int ERRBADLINE		= unchecked((int)(-9997)); // Physical Level
-		public const int ERRGOTCAN		= unchecked((int)(-9996)); // XMODEM-Software Level
-		public const int ERRNOHEADER	= unchecked((int)(-9995)); // XMODEM-Software Level
-		public const int ERRBADSTRUCT	= unchecked((int)(-9994)); // YMODEM-Software Level
-		public const int ERRNOMEMORY	= unchecked((int)(-9993)); // YMODEM-Software Level
-		public const int ERRINVSETTINGS	= unchecked((int)(-9992)); // All Levels
+		public const int ERRCANCELED	= -9998; // Graceful exit from XMODEM or YMODEM Batch
+		public const int ERRBADLINE		= -9997; // Physical Level
+		public const int ERRGOTCAN		= -9996; // XMODEM-Software Level
+		public const int ERRNOHEADER	= -9995; // XMODEM-Software Level
+		public const int ERRBADSTRUCT	= -9994; // YMODEM-Software Level
+		public const int ERRNOMEMORY	= -9993; // YMODEM-Software Level
+		public const int ERRINVSETTINGS	= -9992; // All Levels
 		// KERMIT
-		public const int ERRGOTNAK	 	= unchecked((int)(-9991));
+		public const int ERRGOTNAK	 	= -9991;
 		/// <summary>
 		/// The Kermit codes continue the same run after ERRINVSETTINGS at -9992, from -9991 down to
 		/// -9987.
 		/// </summary>
-		public const int ERRCHECK		= unchecked((int)(-9990));			
-		public const int ERRIGNORE		= unchecked((int)(-9989));
-		public const int ERRWRONGSEQ	= unchecked((int)(-9988));			
-		public const int ERRTIMEOUTACK	= unchecked((int)(-9987));
+		public const int ERRCHECK		= -9990;			
+		public const int ERRIGNORE		= -9989;
+		public const int ERRWRONGSEQ	= -9988;			
+		public const int ERRTIMEOUTACK	= -9987;
 
 		// --------------------------------------------------------
 		// COMM EVENT MESSAGES
@@ -334,7 +334,7 @@ namespace SYRAVIO.Comm
 		public const byte CLEAR_TO_SEND		   = 0x10;
 		public const byte DATA_SET_READY	   = 0x20;
 		public const byte RING_INDICATOR	   = 0x40;
-		public const byte DATA_CARRIER_DETECT  = unchecked((byte)0x80);
+		public const byte DATA_CARRIER_DETECT  = 0x80;
 
         /// <summary>
         /// The delta bits sit in the low nibble, 0x01 to 0x08, apart from the modem-state bits in
@@ -432,7 +432,7 @@ namespace SYRAVIO.Comm
 		public const int SCOM_ONMONITOR = 0x00000020;
 		public const int SCOM_ONPLUG    = 0x00000040;
 		public const int SCOM_ONTERMINAL= 0x00000080;
-		public const int SCOM_DOEVENTS  = unchecked((int)0x10000000);
+		public const int SCOM_DOEVENTS  = 0x10000000;
 
 		// Thread Priority for RS_GetSetPriority
 		public const byte PRIORITY_VERY_LOW  = 0;
@@ -887,12 +887,12 @@ namespace SYRAVIO.Comm
 		public const byte  CAPI_LISTEN     = 0x05;
 		public const byte  CAPI_INFO       = 0x08;
 		public const byte  CAPI_SELECT_B_PROTOCOL = 0x41;
-		public const byte  CAPI_FACILITY   = unchecked((byte)0x80);
-		public const byte  CAPI_CONNECT_B3 = unchecked((byte)0x82);
-		public const byte  CAPI_CONNECT_B3_ACT = unchecked((byte)0x83);
-		public const byte  CAPI_DISCONNECT_B3  = unchecked((byte)0x84);
-		public const byte  CAPI_DATA_B3        = unchecked((byte)0x86);
-		public const byte  CAPI_CONNECT_B3_T90_ACT = unchecked((byte)0x88);
+		public const byte  CAPI_FACILITY   = 0x80;
+		public const byte  CAPI_CONNECT_B3 = 0x82;
+		public const byte  CAPI_CONNECT_B3_ACT = 0x83;
+		public const byte  CAPI_DISCONNECT_B3  = 0x84;
+		public const byte  CAPI_DATA_B3        = 0x86;
+		public const byte  CAPI_CONNECT_B3_T90_ACT = 0x88;
 
 
 
@@ -902,10 +902,10 @@ namespace SYRAVIO.Comm
 		/// CAPI_CONNECT_B3 and 0x83 CAPI_CONNECT_B3_ACT. Command and subcommand therefore have to
 		/// travel in separate bytes.
 		/// </summary>
-		public const byte  CAPI_REQUEST    = unchecked((byte)0x80);
-		public const byte  CAPI_CONFIRM    = unchecked((byte)0x81);
-		public const byte  CAPI_INDICATION = unchecked((byte) 0x82);
-		public const byte  CAPI_RESPONSE   = unchecked((byte)0x83);
+		public const byte  CAPI_REQUEST    = 0x80;
+		public const byte  CAPI_CONFIRM    = 0x81;
+		public const byte  CAPI_INDICATION = 0x82;
+		public const byte  CAPI_RESPONSE   = 0x83;
 
 		// internal return codes for CAPI internal macro no_optimize(LRESULT) ...
 		// -------------------------------------
@@ -920,14 +920,14 @@ namespace SYRAVIO.Comm
 		public const short CAPI_OK_2      = 0x0002;
 		public const short CAPI_OK_3      = 0x0003;
 		// CAPI_PROFILE_NOT_LOADED - responses
-		public const short CAPI_TOO_MANY   = unchecked((short)0x1001);
+		public const short CAPI_TOO_MANY   = 0x1001;
 		// CAPI_BUFFER_EXECEEDED - responses
-		public const short CAPI_BUFFER_FULL   = unchecked((short)0x1103);
-		public const short CAPI_QUEUE_OVERFLOW= unchecked((short)0x1105);
+		public const short CAPI_BUFFER_FULL   = 0x1103;
+		public const short CAPI_QUEUE_OVERFLOW= 0x1105;
 		// CAPI_PROCESSSTATE - responses
-		public const short CAPI_BUSY       = unchecked((short)0x1107);
+		public const short CAPI_BUSY       = 0x1107;
 		// other application dependend errorcodes ..
-		public const short CAPI_BUSY_STATE = unchecked((short)0x2001);
+		public const short CAPI_BUSY_STATE = 0x2001;
 
 
 
