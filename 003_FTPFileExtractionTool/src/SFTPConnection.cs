@@ -744,7 +744,6 @@ namespace FTP_FileExtractionTool
             int numFilesEvaluatedInLimit = 0;
             int totalFilesPolled = 0;
             long timeLimit = 0;
-            bool countError = false;
 
             ConnectionInfo ConnNew = new ConnectionInfo(IPaddress, int.Parse(portNumber), username, new PasswordAuthenticationMethod(username, password));
 
