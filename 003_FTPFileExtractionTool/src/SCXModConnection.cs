@@ -609,7 +609,7 @@ namespace FTP_FileExtractionTool
                         String descLine = "";
                         String stateLine = "";
 
-                        String LineLine = "";
+                        String eventLine = "";
                         //Populate Arrays/lines
 
                         if (currentLine[0] == ' ')
@@ -633,9 +633,9 @@ namespace FTP_FileExtractionTool
 
                             descLine = descLine.Trim();
                             stateLine = stateLine.Trim();
-                            LineLine = lastDate + ',' + lastTime + "," + timeCode + "," + stationName + "," + deviceName + "," + descLine + "," + stateLine;
+                            eventLine = lastDate + ',' + lastTime + "," + timeCode + "," + stationName + "," + deviceName + "," + descLine + "," + stateLine;
 
-                            sequenceOfEvents.Add(LineLine);
+                            sequenceOfEvents.Add(eventLine);
                         }
                         else
                         {
@@ -668,9 +668,9 @@ namespace FTP_FileExtractionTool
 
                             descLine = descLine.Trim();
                             stateLine = stateLine.Trim();
-                            LineLine = dateLine + ',' + timeLine + "," + timeCode + "," + stationName + "," + deviceName + "," + descLine + "," + stateLine;
+                            eventLine = dateLine + ',' + timeLine + "," + timeCode + "," + stationName + "," + deviceName + "," + descLine + "," + stateLine;
 
-                            sequenceOfEvents.Add(LineLine);
+                            sequenceOfEvents.Add(eventLine);
 
                             sequenceOfEventsTimeList.Add(checkDateTime);
                         }
