@@ -36,7 +36,7 @@ namespace FTP_FileExtractionTool
             this.con = con;
         }
 
-        public void GetTechincalKey()
+        public void GetTechnicalKey()
         {
             string[] logicalDevices = con.GetServerDirectory(false);
             string ld0 = logicalDevices.FirstOrDefault(ld => ld.EndsWith("LD0"));

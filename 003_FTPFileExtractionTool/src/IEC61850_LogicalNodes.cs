@@ -66,7 +66,7 @@ namespace FTP_FileExtractionTool
 			SetDriver();
 			if(logicalNodeDriver == "ABB/Hitachi-650/670")
 			{
-				abb650670Driver.GetTechincalKey();
+				abb650670Driver.GetTechnicalKey();
 				abb650670Driver.ReadNodes();
 				abb650670Driver.TriggerRelay();
 				abb650670Driver.OutputNodes();
