@@ -924,7 +924,7 @@ namespace FTP_FileExtractionTool
 
                 SuperCom.CopyStringToByteArray(ref Buffer, ""); /* passwords !!! */
 
-                SuperCom.RS_ConnectEx(Com, ConnTimeout, (byte)BAUD_115200, Buffer, OnConnectInfoProc.UserEventProc, UserData, StationNumberStr, (byte)USER_DIAL_TONE);
+                SuperCom.RS_ConnectEx(Com, ConnTimeout, BAUD_115200, Buffer, OnConnectInfoProc.UserEventProc, UserData, StationNumberStr, USER_DIAL_TONE);
             }
         }
 
