@@ -282,7 +282,7 @@ namespace FTP_FileExtractionTool
                 {
                     downloaded = true;
                     int rename = CommonFileOperations.DetermineRename(file, renameOption);
-                    if (rename == 1)
+                    if (rename == (int)RENAME_LOGIC.RENAME_FILE)
                     {
                         CommonFileOperations.RenameFile(filePath, filenameNoExtension, extension, outputPath, coordTime, timeCode, stationName, deviceName, companyName, renameOption);
                         MaintainLog.AddToLog("Renaming: " + file, activityLog);
@@ -319,7 +319,7 @@ namespace FTP_FileExtractionTool
                 string coordTime = CommonFileOperations.CFFReader(filePath);
                 coordTime = CommonFileOperations.FormatCFGTime(coordTime);
                 int rename = CommonFileOperations.DetermineRename(file, renameOption);
-                if (rename == 1)
+                if (rename == (int)RENAME_LOGIC.RENAME_FILE)
                 {
                     CommonFileOperations.RenameFile(filePath, filenameNoExtension, extension, outputPath, coordTime, timeCode, stationName, deviceName, companyName, renameOption);
                     MaintainLog.AddToLog("Renaming: " + file, activityLog);
@@ -372,7 +372,7 @@ namespace FTP_FileExtractionTool
                             int extensionLocation = fileName.LastIndexOf('.');
                             string filenameNoExtension = extensionLocation < 0 ? fileName : fileName.Substring(0, extensionLocation);
                             doRename = CommonFileOperations.DetermineRename(fullPath, renameOption);
-                            if (doRename == 1)
+                            if (doRename == (int)RENAME_LOGIC.RENAME_FILE)
                             {
                                 CommonFileOperations.RenameFile(fullPath, filenameNoExtension, extensionComp, outputPath, fileTime, timeCode, stationName, deviceName, companyName, renameOption);
                                 MaintainLog.AddToLog("Renaming and extracting to destination: " + fileName, activityLog);
@@ -407,7 +407,7 @@ namespace FTP_FileExtractionTool
                             int extensionLocation = fileName.LastIndexOf('.');
                             string filenameNoExtension = extensionLocation < 0 ? fileName : fileName.Substring(0, extensionLocation);
                             doRename = CommonFileOperations.DetermineRename(fullPath, renameOption);
-                            if (doRename == 1)
+                            if (doRename == (int)RENAME_LOGIC.RENAME_FILE)
                             {
                                 string fullFileDownloadPath = CommonFileOperations.RenameFile(fullPath, filenameNoExtension, extensionComp, outputPath, coordTime, timeCode, stationName, deviceName, companyName, renameOption);
                                 MaintainLog.AddToLog("Renaming and extracting to destination: " + fileName, activityLog);
@@ -454,7 +454,7 @@ namespace FTP_FileExtractionTool
                         if (testFile == 1)
                         {
                             int rename = CommonFileOperations.DetermineRename(file, renameOption);
-                            if (rename == 1)
+                            if (rename == (int)RENAME_LOGIC.RENAME_FILE)
                             {
                                 CommonFileOperations.RenameFile(filePath, filenameNoExtension, extension, outputPath, fileTime, timeCode, stationName, deviceName, companyName, renameOption);
                                 MaintainLog.AddToLog("Renaming: " + file, activityLog);
@@ -493,7 +493,7 @@ namespace FTP_FileExtractionTool
                     if (testFile == 1)
                     {
                         int rename = CommonFileOperations.DetermineRename(file, renameOption);
-                        if (rename == 1)
+                        if (rename == (int)RENAME_LOGIC.RENAME_FILE)
                         {
                             CommonFileOperations.RenameFile(filePath, filenameNoExtension, extension, outputPath, fileTime, timeCode, stationName, deviceName, companyName, renameOption);
                             MaintainLog.AddToLog("Renaming: " + file, activityLog);
@@ -525,7 +525,7 @@ namespace FTP_FileExtractionTool
             int testDownload = FTPFileOperations.TestDownload(datDownloadPath, activityLog);
             if (testDownload == 1)
             {
-                if (isRename == 1)
+                if (isRename == (int)RENAME_LOGIC.RENAME_FILE)
                 {
                     MaintainLog.AddToLog("Renaming: " + file, activityLog);
                     CommonFileOperations.RenameFile(datDownloadPath, filenameNoExtension, "DAT", outputPath, triggerTime, timeCode, stationName, deviceName, companyName, renameOption);
@@ -550,7 +550,7 @@ namespace FTP_FileExtractionTool
                 testDownload = FTPFileOperations.TestDownload(hdrDownloadPath, activityLog);
                 if (testDownload == 1)
                 {
-                    if (isRename == 1)
+                    if (isRename == (int)RENAME_LOGIC.RENAME_FILE)
                     {
                         CommonFileOperations.RenameFile(hdrDownloadPath, filenameNoExtension, "HDR", outputPath, triggerTime, timeCode, stationName, deviceName, companyName, renameOption);
                         MaintainLog.AddToLog("Renaming: " + possibleHDR, activityLog);
@@ -576,7 +576,7 @@ namespace FTP_FileExtractionTool
                 testDownload = FTPFileOperations.TestDownload(infDownloadPath, activityLog);
                 if (testDownload == 1)
                 {
-                    if (isRename == 1)
+                    if (isRename == (int)RENAME_LOGIC.RENAME_FILE)
                     {
                         CommonFileOperations.RenameFile(infDownloadPath, filenameNoExtension, "INF", outputPath, triggerTime, timeCode, stationName, deviceName, companyName, renameOption);
                         MaintainLog.AddToLog("Renaming: " + possibleINF, activityLog);
@@ -618,7 +618,7 @@ namespace FTP_FileExtractionTool
                         if (fileTimeCalc > taskFileTimeCalc)
                         {
                             int isRename = CommonFileOperations.DetermineRename(cfgDownloadPath, renameOption);
-                            if (isRename == 1)
+                            if (isRename == (int)RENAME_LOGIC.RENAME_FILE)
                             {
                                 MaintainLog.AddToLog("Renaming: " + possibleCFG, activityLog);
                                 CommonFileOperations.RenameFile(cfgDownloadPath, filenameNoExtension, "CFG", outputPath, cfgTime, timeCode, stationName, deviceName, companyName, renameOption);
@@ -674,7 +674,7 @@ namespace FTP_FileExtractionTool
                         string cfgTime = CommonFileOperations.CFGReader(cfgDownloadPath);
                         cfgTime = CommonFileOperations.FormatCFGTime(cfgTime);
                         int isRename = CommonFileOperations.DetermineRename(cfgDownloadPath, renameOption);
-                        if (isRename == 1)
+                        if (isRename == (int)RENAME_LOGIC.RENAME_FILE)
                         {
                             MaintainLog.AddToLog("Renaming: " + possibleCFG, activityLog);
                             CommonFileOperations.RenameFile(cfgDownloadPath, filenameNoExtension, "CFG", outputPath, cfgTime, timeCode, stationName, deviceName, companyName, renameOption);
@@ -720,7 +720,7 @@ namespace FTP_FileExtractionTool
                     {
                         downloaded = true;
                         int rename = CommonFileOperations.DetermineRename(file, renameOption);
-                        if (rename == 1)
+                        if (rename == (int)RENAME_LOGIC.RENAME_FILE)
                         {
                             CommonFileOperations.RenameFile(filePath, file, "TLR", outputPath, fileTime, timeCode, stationName, deviceName, companyName, renameOption);
                             downloadLog = "Downloading and renaming: " + file;
@@ -755,7 +755,7 @@ namespace FTP_FileExtractionTool
                 {
                     downloaded = true;
                     int rename = CommonFileOperations.DetermineRename(file, renameOption);
-                    if (rename == 1)
+                    if (rename == (int)RENAME_LOGIC.RENAME_FILE)
                     {
                         CommonFileOperations.RenameFile(filePath, file, "TLR", outputPath, fileTime, timeCode, stationName, deviceName, companyName, renameOption);
                         MaintainLog.AddToLog("Renaming: " + file, activityLog);

@@ -93,7 +93,7 @@ namespace FTP_FileExtractionTool
                 {
                     fileDownloaded = true;
 
-                    if (CommonFileOperations.DetermineRename(file, renameOption) == 1)
+                    if (CommonFileOperations.DetermineRename(file, renameOption) == (int)RENAME_LOGIC.RENAME_FILE)
                     {
                         CommonFileOperations.RenameFile(filename, filenameNoExtension, extension, outputPath, fileCFGTest, timeCode, stationName, deviceName, companyName, renameOption);
                         MaintainLog.AddToLog("Downloading and renaming: " + file, activityLog);
@@ -126,7 +126,7 @@ namespace FTP_FileExtractionTool
                 string fileCFGTest = CommonFileOperations.CFFReader(filename);
                 fileCFGTest = CommonFileOperations.FormatCFGTime(fileCFGTest);
 
-                if (CommonFileOperations.DetermineRename(file, renameOption) == 1)
+                if (CommonFileOperations.DetermineRename(file, renameOption) == (int)RENAME_LOGIC.RENAME_FILE)
                 {
                     CommonFileOperations.RenameFile(filename, filenameNoExtension, extension, outputPath, fileCFGTest, timeCode, stationName, deviceName, companyName, renameOption);
                     MaintainLog.AddToLog("Downloading and renaming: " + file, activityLog);
@@ -180,7 +180,7 @@ namespace FTP_FileExtractionTool
                 fileStream.Close();
             }
 
-            if (isRename == 1)
+            if (isRename == (int)RENAME_LOGIC.RENAME_FILE)
             {
                 MaintainLog.AddToLog("Renaming: " + file, activityLog);
                 CommonFileOperations.RenameFile(filename, filenameNoExtension, "DAT", outputPath, triggerTime, timeCode, stationName, deviceName, companyName, renameOption);
@@ -214,7 +214,7 @@ namespace FTP_FileExtractionTool
                     fileStream.Close();
                 }
 
-                if (isRename == 1)
+                if (isRename == (int)RENAME_LOGIC.RENAME_FILE)
                 {
                     CommonFileOperations.RenameFile(filenameHDR, filenameNoExtension, "HDR", outputPath, triggerTime, timeCode, stationName, deviceName, companyName, renameOption);
                     MaintainLog.AddToLog("Renaming: " + possibleHDR, activityLog);
@@ -248,7 +248,7 @@ namespace FTP_FileExtractionTool
                     fileStream.Close();
                 }
 
-                if (isRename == 1)
+                if (isRename == (int)RENAME_LOGIC.RENAME_FILE)
                 {
                     CommonFileOperations.RenameFile(filenameINF, filenameNoExtension, "INF", outputPath, triggerTime, timeCode, stationName, deviceName, companyName, renameOption);
                     MaintainLog.AddToLog("Renaming: " + possibleINF, activityLog);
@@ -315,7 +315,7 @@ namespace FTP_FileExtractionTool
                         //required to download a full record, count is 4+
                         int rename = CommonFileOperations.DetermineRename(filenameCFG, renameOption);
 
-                        if (rename == 1)
+                        if (rename == (int)RENAME_LOGIC.RENAME_FILE)
                         {
                             MaintainLog.AddToLog("Renaming: " + possibleCFG, activityLog);
                             filesDownloaded++;
@@ -369,7 +369,7 @@ namespace FTP_FileExtractionTool
                     //required to download a full record, count is 4+
                     int isRename = CommonFileOperations.DetermineRename(filenameCFG, renameOption);
 
-                    if (isRename == 1)
+                    if (isRename == (int)RENAME_LOGIC.RENAME_FILE)
                     {
                         MaintainLog.AddToLog("Renaming: " + possibleCFG, activityLog);
                         filesDownloaded++;
@@ -438,7 +438,7 @@ namespace FTP_FileExtractionTool
                         int lastDot = fileItemZIP.LastIndexOf('.');
                         filenameNoExtension = fileItemZIP.Substring(0, lastDot);
 
-                        if (CommonFileOperations.DetermineRename(addFile, renameOption) == 1)
+                        if (CommonFileOperations.DetermineRename(addFile, renameOption) == (int)RENAME_LOGIC.RENAME_FILE)
                         {
                             CommonFileOperations.RenameFile(addFile, filenameNoExtension, extension, outputPath, fileTime, timeCode, stationName, deviceName, companyName, renameOption);
                             generalMessage = "Renaming and extracting to destination: " + fileItemZIP;
@@ -482,7 +482,7 @@ namespace FTP_FileExtractionTool
                         int lastDot = fileItemZIP.LastIndexOf('.');
                         filenameNoExtension = fileItemZIP.Substring(0, lastDot);
 
-                        if (CommonFileOperations.DetermineRename(addFile, renameOption) == 1)
+                        if (CommonFileOperations.DetermineRename(addFile, renameOption) == (int)RENAME_LOGIC.RENAME_FILE)
                         {
                             CommonFileOperations.RenameFile(addFile, filenameNoExtension, extension, outputPath, triggerTime, timeCode, stationName, deviceName, companyName, renameOption);
                             generalMessage = "Renaming and extracting to destination: " + fileItemZIP;
@@ -549,7 +549,7 @@ namespace FTP_FileExtractionTool
                         fileStream.Close();
                     }
 
-                    if (CommonFileOperations.DetermineRename(file, renameOption) == 1)
+                    if (CommonFileOperations.DetermineRename(file, renameOption) == (int)RENAME_LOGIC.RENAME_FILE)
                     {
                         CommonFileOperations.RenameFile(filename, filenameNoExtension, extension, outputPath, fileTime, timeCode, stationName, deviceName, companyName, renameOption);
                         MaintainLog.AddToLog("Renaming: " + file, activityLog);
@@ -587,7 +587,7 @@ namespace FTP_FileExtractionTool
                     fileStream.Close();
                 }
 
-                if (CommonFileOperations.DetermineRename(file, renameOption) == 1)
+                if (CommonFileOperations.DetermineRename(file, renameOption) == (int)RENAME_LOGIC.RENAME_FILE)
                 {
                     CommonFileOperations.RenameFile(filename, filenameNoExtension, extension, outputPath, fileTime, timeCode, stationName, deviceName, companyName, renameOption);
                     MaintainLog.AddToLog("Renaming: " + file, activityLog);
