@@ -957,7 +957,7 @@ namespace SYRAVIO.Comm
           pszModemResult[0] = 0;
           m_ConnectAddress = "";
           m_ConnectTimeout = 60000;
-          m_ModemInitString = "ATE0L1M0Q0V1&C1&D2&S1S0=0" + '\0';
+          m_ModemInitString = SuperCom.HAYES_INIT_STRING;
 
           m_Priority = Priority.PRIORITY_MEDIUM;
           m_InBufferSize = 8192;
@@ -1484,7 +1484,7 @@ namespace SYRAVIO.Comm
                     {
                       m_ComType = value;
                       Config.Serial.GetConfig();
-                      m_ModemInitString = "ATE0L1M0Q0V1&C1&D2&S1S0=0" + '\0';
+                      m_ModemInitString = SuperCom.HAYES_INIT_STRING;
                     }
                   }
                 }
