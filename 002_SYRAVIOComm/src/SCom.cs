@@ -3575,7 +3575,7 @@ namespace SYRAVIO.Comm
               iLoop++;
               if(iLoop > 255)
               {
-                return 255;
+                return SuperCom.INVALID_COMMID;
               }
             }
           } while(true);
@@ -3601,7 +3601,7 @@ namespace SYRAVIO.Comm
               iLoop++;
               if(iLoop > 255)
               {
-                return 255;
+                return SuperCom.INVALID_COMMID;
               }
             }
           } while(true);
@@ -3609,7 +3609,7 @@ namespace SYRAVIO.Comm
 
         private object H_AcceptClient(object frm, IntPtr frm_handle, int clCom, Type t)
         {
-            if (clCom != 255)
+            if (clCom != SuperCom.INVALID_COMMID)
             {
                 if (t == null)
                     t = this.GetType();
